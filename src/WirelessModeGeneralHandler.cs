@@ -1,0 +1,76 @@
+using System;
+
+using CommLayer;
+using FeatureActiLume;
+using FeatureActiLume.Scripts;
+using NetworkLayout;
+using Utility;
+using CommLayerInterface;
+using FeatureGenerics.DataHandler;
+using FeatureGenerics.ViewModel;
+
+/// <summary>
+/// Handler for the wireless-mode general settings. On top of the base handler's general memory it
+/// reads and writes one mode-flag byte in a separate memory bank.
+/// </summary>
+internal class WirelessModeGeneralHandler : ActiLumeWirelessModeScript
+{
+    private const byte RETENTION_TIME = 13;
+
+    public WirelessModeGeneralHandler(ICommunicationManager commManager)
+        : base(commManager)
+    {
+        // The column is added once per handler instance. Adding a column with the same name a
+        // second time to the same table makes DataTable throw.
+        var t = FeatureData[FeatureSet.ActiLumeWirelessMode.GeneralValues];
+        t.Columns.Add(FeatureSet.ActiLumeWirelessMode.RetentionTime, typeof(Int32));
+    }
+    
+    internal override void ReadGeneralData(NetworkNode node)
+    {
+        // The mode-flag bank is read first, then the base general memory. Replies from both reads
+        // arrive through ParseGeneralMessage.
+        ReadMemoryBank((UInt16)ResourceLoader.GetInt(68), (byte)ResourceLoader.GetInt(3), (byte)ResourceLoader.GetInt(2), ParseGeneralMessage, node);
+        
+        base.ReadGeneralMemory(node);
+    }
+    
+    internal override void ParseGeneralMessage(CommunicationMessage message)
+    {
+        // Only a reply at the mode-flag address is handled here. Any other address goes to the
+        // base parser, so the base fields are still filled.
+        if (message.Addr == ResourceLoader.GetInt(3))
+        {
+            // Only the first data byte is used, whatever length the reply carries.
+            GeneralDataReadBuffer.ModeFlag = message.Data[0];
+        }
+        else
+        {
+            base.ParseGeneralMessage(message);
+        }
+    }
+
+    internal override void WriteGeneralData(ActiLumeWirelessModeGeneralData generalData, NetworkNode node)
+    {
+        UInt16 banknum = (UInt16)ResourceLoader.GetInt(68);
+        byte addr = (byte)ResourceLoader.GetInt(3);
+        // The buffer length comes from the same resource entry as the read length, so a write
+        // covers the same bytes a read returns.
+        var data = new byte[ResourceLoader.GetInt(2)];
+        // Only byte 0 is set. Any further bytes in the buffer stay zero and are written to the
+        // device as zero.
+        data[0] = (byte)generalData.ModeFlag;
+        WriteMemoryBank(banknum, addr, data, node);
+         
+        base.WriteGeneralMemory(generalData, node);
+    }
+
+    internal override void AddGeneralValueRow(ActiLumeWirelessModeGeneralData actiLumeModeGeneralData)
+    {
+        var rows = FeatureData[FeatureSet.ActiLumeWirelessMode.GeneralValues].Rows;
+        // Values are matched to columns by position, so this order must follow the column order of
+        // the table.
+        rows.Add(actiLumeModeGeneralData.ModeNumber, actiLumeModeGeneralData.ModeGroup, actiLumeModeGeneralData.ModeSetpoint, actiLumeModeGeneralData.ModeRange, actiLumeModeGeneralData.ModeTimeout, actiLumeModeGeneralData.ModeFlag);
+         
+    }
+}
