@@ -53,7 +53,7 @@ internal class ActiLumeWirelessModeDataHandler : FeatureDataHandlerBase, IFileDa
         // If the model is invalid, an error is reported and the returned data has no items at all.
         if (!Model.IsValid)
         {
-            string msg = FeatureActiLume.FeatureActiLumeStrings.DataHandler_Error_FailedToSaveCheckSettings;
+            string msg = FeatureActiLume.Strings.DataHandler_Error_FailedToSaveCheckSettings;
             string exception = null;
             InvokeErrorMessage(msg, exception);
             return data;

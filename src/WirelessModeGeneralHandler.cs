@@ -26,7 +26,7 @@ internal class WirelessModeGeneralHandler : ActiLumeWirelessModeScript
         t.Columns.Add(FeatureSet.ActiLumeWirelessMode.RetentionTime, typeof(Int32));
     }
     
-    internal override void ReadGeneralData(NetworkNode node)
+    internal override void ReadGeneralMemory(NetworkNode node)
     {
         // The mode-flag bank is read first, then the base general memory. Replies from both reads
         // arrive through ParseGeneralMessage.
@@ -50,7 +50,7 @@ internal class WirelessModeGeneralHandler : ActiLumeWirelessModeScript
         }
     }
 
-    internal override void WriteGeneralData(ActiLumeWirelessModeGeneralData generalData, NetworkNode node)
+    internal override void WriteGeneralMemory(ActiLumeWirelessModeGeneralData generalData, NetworkNode node)
     {
         UInt16 banknum = (UInt16)ResourceLoader.GetInt(68);
         byte addr = (byte)ResourceLoader.GetInt(3);

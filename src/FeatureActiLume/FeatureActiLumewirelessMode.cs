@@ -36,9 +36,9 @@ namespace FeatureActiLume
             // maps to a wireless-mode handler.
             switch (scriptId)
             {
-                case Utility.FeatureSet.ActiLumeWirelessMode.ReadLitePVersionScriptId:
+                case var _ when scriptId == Utility.FeatureSet.ActiLumeWirelessMode.ReadLitePVersionScriptId:
                     return new ActiLumeWirelessModeScript(commManager);
-                case Utility.FeatureSet.ActiLumeGeneral.ParametersScriptId:
+                case var _ when scriptId == Utility.FeatureSet.ActiLumeGeneral.ParametersScriptId:
                     return new WirelessModeGeneralHandler(commManager);
             }
             // Any other script id yields null, so callers must check the result before running a

@@ -47,6 +47,12 @@ namespace FeatureActiLume {
             }
         }
         
+        internal static string DataHandler_Error_FailedToSaveCheckSettings {
+            get {
+                return ResourceManager.GetString("DataHandler_Error_FailedToSaveCheckSettings", resourceCulture);
+            }
+        }
+        
         internal static string ResourceText01 {
             get {
                 return ResourceManager.GetString("ResourceText01", resourceCulture);

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace FeatureActiLume.ViewModelDefaults.DeviceSpecificDefaults.ActiLumeWirelessDefaults
 {
-    public class ActiLumeWirelessModeDaliOemDefaults_4_1_2 : IActiLumeWirelessModeDeviceSpecificDefaults
+    public class ActiLumeWirelessModeDaliOemDefaults_4_1_2 : ActiLumeWirelessModeDefaultsBase, IActiLumeWirelessModeDeviceSpecificDefaults
     {
         public int GetOccupancyMode(int mode, int group)
         {

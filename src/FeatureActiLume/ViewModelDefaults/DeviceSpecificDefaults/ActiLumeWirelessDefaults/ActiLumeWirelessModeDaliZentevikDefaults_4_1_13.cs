@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace FeatureActiLume.ViewModelDefaults.DeviceSpecificDefaults.ActiLumeWirelessDefaults
 {
-    public class ActiLumeWirelessModeDaliZentevikDefaults_4_1_13 : IActiLumeWirelessModeDeviceSpecificDefaults
+    public class ActiLumeWirelessModeDaliZentevikDefaults_4_1_13 : ActiLumeWirelessModeDefaultsBase, IActiLumeWirelessModeDeviceSpecificDefaults
     {
         public int GetOccupancyMode(int mode, int group)
         {

@@ -6,7 +6,7 @@ namespace FeatureActiLume.ViewModelDefaults.DeviceSpecificDefaults.ActiLumeWirel
     /// Occupancy-mode defaults for wireless controllers, kept as one int array per mode and indexed
     /// by group.
     /// </summary>
-    public class ActiLumeWirelessModeOneToTenVZentevikDefaults_4_1_2 : IActiLumeWirelessModeDeviceSpecificDefaults
+    public class ActiLumeWirelessModeOneToTenVZentevikDefaults_4_1_2 : ActiLumeWirelessModeDefaultsBase, IActiLumeWirelessModeDeviceSpecificDefaults
     {
         public int GetOccupancyMode(int mode, int group)
         {

@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using CommLayer;
+using FeatureGenerics.DataHandler;
+using FeatureGenerics.Interfaces;
+using FeatureGenerics.ViewModel;
+using NetworkLayout;
+
+namespace FeatureActiLume.Tests
+{
+    /// <summary>
+    /// Does the host's part for one feature: its view model, initialised for a device node, and its
+    /// data handler joined to the feature's script over the device stand-in.
+    /// </summary>
+    internal sealed class Harness
+    {
+        public static readonly DeviceNode Node = new DeviceNode(StringDecoder.Decode(27894), "8.2.3");
+
+        public Harness(IFeaturePlugin plugin, int version, object special, string scriptId)
+        {
+            Model = plugin.GetViewModel(version, specialParametersObject: special);
+            plugin.InitializeViewModel(null, Model, Node);
+            Handler = plugin.GetDataHandler(Model);
+            Handler.Script = plugin.GetScript(scriptId, Communication, special);
+            Handler.ReadNode = Node;
+            Handler.WriteNode = Node;
+        }
+
+        public CommunicationManager Communication { get; } = new CommunicationManager();
+        public FeatureViewModel Model { get; }
+        public FeatureDataHandlerBase Handler { get; }
+        public IFileDataHandler File => (IFileDataHandler)Handler;
+        public MemoryBankDevice Device => Communication.Device(Node);
+        public List<string> Log => Device.Log;
+        public List<string> Errors => Handler.ErrorMessages;
+
+        /// <summary>The read model the handler filled.</summary>
+        public T Read<T>() where T : FeatureViewModel
+        {
+            Handler.ReadConfiguration();
+            return (T)Handler.TempModel;
+        }
+
+        /// <summary>Saves the model and loads the saved data through a fresh plug-in's handler.</summary>
+        public static FeatureViewModel SaveAndLoad(Harness from, Harness into)
+        {
+            return into.File.SetFeatureData(from.File.GetFeatureData(true), true, true);
+        }
+    }
+}
