@@ -1,6 +1,7 @@
 // The example host: it does the host program's part for every feature plug-in of the assembly,
 // against the communication manager and device stand-ins, and prints what came back.
 using System;
+using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using CommLayer;
@@ -23,6 +24,7 @@ var featureSets = new FeatureSet.Descriptor[]
 
 dynamic specialParameters = new ExpandoObject();
 specialParameters.Mode = Mode;
+specialParameters.AvailableModes = new List<int> { 1, 2, Mode };
 
 foreach (var type in typeof(FeatureActiLumeWirelessMode).Assembly.GetTypes().Where(t => typeof(IFeaturePlugin).IsAssignableFrom(t)))
 {
@@ -42,8 +44,9 @@ foreach (var type in typeof(FeatureActiLumeWirelessMode).Assembly.GetTypes().Whe
     handler.ReadNode = node;
     handler.WriteNode = node;
 
+    int logged = communication.Device(node).Log.Count;
     handler.WriteConfiguration();
-    Console.WriteLine($"written:   {communication.Device(node).Log.Count} device entries");
+    Console.WriteLine($"written:   {communication.Device(node).Log.Count - logged} device entries");
     handler.ReadConfiguration();
     Console.WriteLine($"read back: {Describe((FeatureViewModel)handler.TempModel)}");
 

@@ -5,7 +5,6 @@ using FeatureActiLume.Scripts;
 using FeatureGenerics;
 using FeatureGenerics.DataHandler;
 using FeatureGenerics.ViewModel;
-using ALDADEX.Meters.NetworkLayout;
 using Utility;
 
 /// <SUMMARY>

@@ -53,6 +53,12 @@ namespace FeatureActiLume {
             }
         }
         
+        internal static string ModeOptionMissingWarning {
+            get {
+                return ResourceManager.GetString("ModeOptionMissingWarning", resourceCulture);
+            }
+        }
+        
         internal static string ResourceText01 {
             get {
                 return ResourceManager.GetString("ResourceText01", resourceCulture);

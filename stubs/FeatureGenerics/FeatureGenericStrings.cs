@@ -6,7 +6,7 @@ namespace FeatureGenerics
     {
         public static string DataHandler_Error_FeatureDataIsInvalid => "Feature data of {0} is invalid";
         public static string DataHandler_Error_LoadedDataIsNotValid => "Loaded data of {0} is not valid";
-        public static string DataHandler_Error_WhileLoadingFeatureValues => "Error while loading the values of {0} (version {1})";
+        public static string DataHandler_Error_WhileLoadingFeatureValues => "Error while loading the values of {0}";
         public static string Feature_ValueStr => "Value";
         public static string Script_FeatureValueNotWithinRange => "{0} is not within the range {1}";
         public static string Script_FeatureValuesNull => "Feature values";

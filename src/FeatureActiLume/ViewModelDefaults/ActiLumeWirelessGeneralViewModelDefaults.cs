@@ -30,6 +30,28 @@ namespace FeatureActiLume.ViewModelDefaults
             }
         }
 
+        /// <summary>
+        /// The wireless general feature has no enabled switch.
+        /// </summary>
+        public static bool HasEnabled => false;
+
+        /// <summary>
+        /// The mode when the device lists no available modes; the model then has no mode range of
+        /// its own, so this is the value an unset mode holds.
+        /// </summary>
+        public static int Mode => 0;
+
+        /// <summary>
+        /// The starting values below are the lowest of their ranges.
+        /// </summary>
+        public static int Region => MinRegion;
+
+        public static int CalibratedSetpoint => MinCalibratedSetpoint;
+
+        public static int SetpointCorrectionFactor => MinSetpointCorrectionFactor;
+
+        public static bool BurnIn => false;
+
         public static int MinRegion => ResourceLoader.GetInt(0);
 
         public static int MaxRegion => ResourceLoader.GetInt(2);
