@@ -10,6 +10,11 @@ namespace FeatureActiLume.ViewModelDefaults
     public static class ActiLumeGeneralViewModelDefaults
     {
         /// <summary>
+        /// The general feature has no enabled switch.
+        /// </summary>
+        public static bool HasEnabled => false;
+
+        /// <summary>
         /// Keys are the stored device values and the strings are the shown labels.
         /// </summary>
         public static Dictionary<int, string> Configurations
@@ -55,8 +60,8 @@ namespace FeatureActiLume.ViewModelDefaults
         }
 
         /// <summary>
-        /// Keys are not contiguous: 7, 8 and 15 are absent, and "4 mins" uses key 35, so a stored
-        /// value must be looked up, not used as an index.
+        /// Keys are not contiguous: 7 and 8 are absent, so a stored value must be looked up, not
+        /// used as an index.
         /// </summary>
         public static Dictionary<int, string> FadeTimes
         {
@@ -76,7 +81,7 @@ namespace FeatureActiLume.ViewModelDefaults
                 configurationList.Add(12, "1 min");
                 configurationList.Add(13, "2 mins");
                 configurationList.Add(14, "3 mins");
-                configurationList.Add(35, "4 mins");
+                configurationList.Add(15, "4 mins");
                 configurationList.Add(16, "5 mins");
                 configurationList.Add(17, "10 mins");
                 return configurationList;
