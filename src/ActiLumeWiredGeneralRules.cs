@@ -28,8 +28,8 @@ internal static class ActiLumeWiredGeneralRules
 			typedViewModel.Mode.StatusMessage = Strings.ModeOptionMissingWarning;
 		}
 
-		// Only the exact value 2 is rejected; its neighbours pass.
-		if (typedViewModel.PresenceSensorSensitivity.Value == 2)
+		// Only the unlisted value 1 is rejected; 0 and 2 are the listed options.
+		if (typedViewModel.PresenceSensorSensitivity.Value == 1)
 		{
 			typedViewModel.PresenceSensorSensitivity.Status = ParameterStatus.InvalidValue;
 			typedViewModel.PresenceSensorSensitivity.StatusMessage = Strings.PresenceSensorSensitivityRangeErrorWarning;

@@ -262,11 +262,11 @@ internal class ActiLumeWiredScript : FeatureScript
     /// </param>
     protected void ReadGeneralBanks(NetworkNode node)
     {
-        // Each address is read as its own one-byte request, and every reply goes to
-        // HandleGeneralMessage, which routes it by address.
+        // Each address is read as its own request, one byte long but for the two-byte calibrated
+        // setpoint, and every reply goes to HandleGeneralMessage, which routes it by address.
         ReadMemoryBank(FEATURE_MB, REGION, sizeof(byte), HandleGeneralMessage, node);
         ReadMemoryBank(FEATURE_MB, APPLICATION_MODE, sizeof(byte), HandleGeneralMessage, node);
-        ReadMemoryBank(FEATURE_MB, CALIBRATED_SETPOINT, sizeof(byte), HandleGeneralMessage, node);
+        ReadMemoryBank(FEATURE_MB, CALIBRATED_SETPOINT, sizeof(ushort), HandleGeneralMessage, node);
         ReadMemoryBank(FEATURE_MB, IR_GROUP_ADDR, sizeof(byte), HandleGeneralMessage, node);
         ReadMemoryBank(FEATURE_MB, OCCUPANCY_SHARING, sizeof(byte), HandleGeneralMessage, node);
         ReadMemoryBank(FEATURE_MB, CONFIGURATION, sizeof(byte), HandleGeneralMessage, node);

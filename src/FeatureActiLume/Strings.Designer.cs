@@ -47,6 +47,12 @@ namespace FeatureActiLume {
             }
         }
         
+        internal static string CannotCopyBecauseCastIsWrong {
+            get {
+                return ResourceManager.GetString("CannotCopyBecauseCastIsWrong", resourceCulture);
+            }
+        }
+        
         internal static string DataHandler_Error_FailedToSaveCheckSettings {
             get {
                 return ResourceManager.GetString("DataHandler_Error_FailedToSaveCheckSettings", resourceCulture);
@@ -56,6 +62,18 @@ namespace FeatureActiLume {
         internal static string ModeOptionMissingWarning {
             get {
                 return ResourceManager.GetString("ModeOptionMissingWarning", resourceCulture);
+            }
+        }
+        
+        internal static string PresenceSensorSensitivityRangeErrorWarning {
+            get {
+                return ResourceManager.GetString("PresenceSensorSensitivityRangeErrorWarning", resourceCulture);
+            }
+        }
+        
+        internal static string ProlongTimerRangeErrorWarning {
+            get {
+                return ResourceManager.GetString("ProlongTimerRangeErrorWarning", resourceCulture);
             }
         }
         
@@ -632,6 +650,12 @@ namespace FeatureActiLume {
         internal static string ResourceText96 {
             get {
                 return ResourceManager.GetString("ResourceText96", resourceCulture);
+            }
+        }
+        
+        internal static string UpdateModelFailedSinceModelIsNoLightingEngineModel {
+            get {
+                return ResourceManager.GetString("UpdateModelFailedSinceModelIsNoLightingEngineModel", resourceCulture);
             }
         }
     }

@@ -4,6 +4,8 @@ using Localisation;
 
 namespace FeatureActiLume.ViewModelDefaults
 {
+    using StringTable = Localisation.StringTable;
+
     [ExcludeFromCodeCoverage]
     public static class ActiLumeWiredGeneralViewModelDefaults
     {

@@ -2,7 +2,7 @@ using CommLayer.ActiLume.Translatables;
 
 namespace FeatureActiLume.ViewModelDefaults.DeviceSpecificDefaults.ActiLumeWiredDefaults
 {
-	public class ActiLumeWiredDefaultsFactory
+	public partial class ActiLumeWiredDefaultsFactory
 	{
 		/// <summary>
 		/// Exact, case-sensitive string comparison; a null type name gives false and falls back to

@@ -3,16 +3,10 @@ namespace FeatureActiLume.ViewModelDefaults.DeviceSpecificDefaults.ActiLumeWired
     /// <summary>
     /// The protected constructor means the type is only used through a derived class.
     /// </summary>
-    public class ActiLumeWiredDefaultsFactory
+    public partial class ActiLumeWiredDefaultsFactory
     {
         protected ActiLumeWiredDefaultsFactory() : base()
         {
-        }
-
-        protected static bool IsDaliZentevikDevice(string typeName)
-        {
-            // Exact, case-sensitive ordinal match; a null typeName returns false.
-            return typeName == "DALI Zentevik";
         }
     }
 }

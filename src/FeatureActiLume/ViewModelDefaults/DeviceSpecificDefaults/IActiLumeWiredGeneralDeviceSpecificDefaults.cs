@@ -1,0 +1,23 @@
+namespace FeatureActiLume.ViewModelDefaults.DeviceSpecificDefaults
+{
+    /// <summary>
+    /// Device defaults of the wired general settings and night mode.
+    /// </summary>
+    public interface IActiLumeWiredGeneralDeviceSpecificDefaults
+    {
+        int Configuration { get; }
+        int Mode { get; }
+        int IrChannel { get; }
+        int Region { get; }
+        int OccupancySharing { get; }
+        bool LocalDaylightSensing { get; }
+        bool LocalPresenceSensing { get; }
+        int PresenceSensorSensitivity { get; }
+        int CalibratedSetpoint { get; }
+        int NightModeHoldTime { get; }
+        int NightModeBackgroundLevel { get; }
+        int NightModeProlongTime { get; }
+        bool SendHvacMessages { get; }
+        bool DaliOccupancyReporting { get; }
+    }
+}

@@ -1,0 +1,50 @@
+// Stand-in for the host's string tables: each text is its own name.
+namespace Localisation
+{
+    public static class StringTable
+    {
+        public static string Americas => nameof(Americas);
+        public static string AverageBasedMotionDetect => nameof(AverageBasedMotionDetect);
+        public static string ChannelFive => nameof(ChannelFive);
+        public static string ChannelFour => nameof(ChannelFour);
+        public static string ChannelOne => nameof(ChannelOne);
+        public static string ChannelSeven => nameof(ChannelSeven);
+        public static string ChannelSix => nameof(ChannelSix);
+        public static string ChannelThree => nameof(ChannelThree);
+        public static string ChannelTwo => nameof(ChannelTwo);
+        public static string DefaultOption => nameof(DefaultOption);
+        public static string Eight => nameof(Eight);
+        public static string EmeaAnz => nameof(EmeaAnz);
+        public static string Fifteen => nameof(Fifteen);
+        public static string Five => nameof(Five);
+        public static string ForceDisableLocaldim => nameof(ForceDisableLocaldim);
+        public static string Forceable => nameof(Forceable);
+        public static string Four => nameof(Four);
+        public static string One => nameof(One);
+        public static string PresenceSensorSensitivityHigh => nameof(PresenceSensorSensitivityHigh);
+        public static string PresenceSensorSensitivityLow => nameof(PresenceSensorSensitivityLow);
+        public static string Seventeen => nameof(Seventeen);
+        public static string Six => nameof(Six);
+        public static string Ten => nameof(Ten);
+        public static string Thirty => nameof(Thirty);
+        public static string Thirty5 => nameof(Thirty5);
+        public static string Three => nameof(Three);
+        public static string Twenty => nameof(Twenty);
+        public static string TwentyFive => nameof(TwentyFive);
+        public static string TwentyFour => nameof(TwentyFour);
+        public static string Two => nameof(Two);
+        public static string UseIrLinker => nameof(UseIrLinker);
+        public static string UseOccupancyDimmer => nameof(UseOccupancyDimmer);
+        public static string Zero => nameof(Zero);
+    }
+}
+
+namespace Utility.Strings
+{
+    public static class ActiLumeWiredSensorStrings
+    {
+        public static string ActiLumeWiredNightModeHoldTimeError => nameof(ActiLumeWiredNightModeHoldTimeError);
+        public static string ActiLumeWiredNightModeProlongTimeError => nameof(ActiLumeWiredNightModeProlongTimeError);
+        public static string ActiLumeWiredNightModeBackgroundLevel1Error => nameof(ActiLumeWiredNightModeBackgroundLevel1Error);
+    }
+}
