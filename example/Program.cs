@@ -37,8 +37,15 @@ foreach (var type in typeof(FeatureActiLumeWirelessMode).Assembly.GetTypes().Whe
     Console.WriteLine($"== {plugin.FeatureId}");
 
     FeatureViewModel model = plugin.GetViewModel(Version, specialParametersObject: special);
-    plugin.InitializeViewModel(null, model, node);
-    Console.WriteLine($"defaults:  {Describe(model)}");
+    try
+    {
+        plugin.InitializeViewModel(null, model, node);
+        Console.WriteLine($"defaults:  {Describe(model)}");
+    }
+    catch (Exception exception)
+    {
+        Console.WriteLine($"defaults:  not applied: {exception.GetType().Name}: {exception.Message}");
+    }
 
     FeatureDataHandlerBase handler = plugin.GetDataHandler(model);
     handler.Script = plugin.GetScript(scriptId, communication, special);

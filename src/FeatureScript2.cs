@@ -9,7 +9,7 @@ using FeatureActiLume.Scripts;
 using FeatureGenerics;
 using FeatureGenerics.Scripts;
 using NetworkLayout;
-using Utility.FeatureSet;
+using static Utility.FeatureSet;
 
 internal class FeatureScript2 : FeatureScript
 {

@@ -15,21 +15,25 @@ namespace FeatureActiLume.Tests
     {
         public static readonly DeviceNode Node = new DeviceNode(StringDecoder.Decode(27894), "8.2.3");
 
-        public Harness(IFeaturePlugin plugin, int version, object special, string scriptId)
+        /// <param name="node">The node to initialise, read and write; a device node by default.</param>
+        public Harness(IFeaturePlugin plugin, int version, object special, string scriptId, NetworkNode node = null)
         {
+            NodeInUse = node ?? Node;
             Model = plugin.GetViewModel(version, specialParametersObject: special);
-            plugin.InitializeViewModel(null, Model, Node);
+            plugin.InitializeViewModel(null, Model, NodeInUse);
             Handler = plugin.GetDataHandler(Model);
             Handler.Script = plugin.GetScript(scriptId, Communication, special);
-            Handler.ReadNode = Node;
-            Handler.WriteNode = Node;
+            Handler.ReadNode = NodeInUse;
+            Handler.WriteNode = NodeInUse;
         }
+
+        public NetworkNode NodeInUse { get; }
 
         public CommunicationManager Communication { get; } = new CommunicationManager();
         public FeatureViewModel Model { get; }
         public FeatureDataHandlerBase Handler { get; }
         public IFileDataHandler File => (IFileDataHandler)Handler;
-        public MemoryBankDevice Device => Communication.Device(Node);
+        public MemoryBankDevice Device => Communication.Device(NodeInUse);
         public List<string> Log => Device.Log;
         public List<string> Errors => Handler.ErrorMessages;
 

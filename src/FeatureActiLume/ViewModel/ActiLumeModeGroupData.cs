@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using FeatureGenerics;
 using FeatureGenerics.ViewModel;
 using FeatureActiLume.ViewModelDefaults;
 
@@ -215,5 +216,18 @@ namespace FeatureActiLume.ViewModel
         }
 
         #endregion
+
+        /// <summary>
+        /// The keys of the group's six parameters, which are also their names.
+        /// </summary>
+        private static class Tags
+        {
+            public static string OccupancyMode => nameof(OccupancyMode);
+            public static string DaylightOffset => nameof(DaylightOffset);
+            public static string DaylightOverride => nameof(DaylightOverride);
+            public static string DaylightSwitching => nameof(DaylightSwitching);
+            public static string DaylightRegulation => nameof(DaylightRegulation);
+            public static string ActivateDaylightRegulation => nameof(ActivateDaylightRegulation);
+        }
     }
 }

@@ -1,6 +1,7 @@
 namespace FeatureActiLume.ViewModelDefaults.DeviceSpecificDefaults
 {
     using System.Collections.Generic;
+    using System.Linq;
 
     /// <summary>
     /// Defines the <see cref="ActiLumeModeDaliZentevikDefaults_1_0" />.
@@ -170,6 +171,56 @@ namespace FeatureActiLume.ViewModelDefaults.DeviceSpecificDefaults
             defaults.Add(ResourceLoader.GetInt(17), CreateValues(7, 2, 8, 4, 10));
             defaults.Add(ResourceLoader.GetInt(18), CreateValues(7, 2, 8, 4, 10));
             return defaults[mode][group];
+        }
+
+        /// <summary>
+        /// The defaults below are not in this device's tables: each is the lowest value of its
+        /// parameter's range in the mode view model, and false for a flag, so applying defaults
+        /// leaves those parameters as constructed.
+        /// </summary>
+        /// <param name="mode">The mode<see cref="int"/>.</param>
+        /// <returns>The <see cref="int"/>.</returns>
+        public int GetProlongTimer(int mode)
+        {
+            return ActiLumeModeViewModelDefaults.ProlongTimerValues.Keys.Min();
+        }
+
+        public int GetSmartTimer(int mode)
+        {
+            return ActiLumeModeViewModelDefaults.SmartTimerValues.Keys.Min();
+        }
+
+        public int GetLightStatus(int mode)
+        {
+            return ActiLumeModeViewModelDefaults.LightStatusValues.Keys.Min();
+        }
+
+        public int GetBackgroundLevel(int mode)
+        {
+            return ActiLumeModeViewModelDefaults.BackgroundLevels.Keys.Min();
+        }
+
+        /// <summary>
+        /// One value for each of the view model's 16 mode-based linking entries.
+        /// </summary>
+        public int[] GetModeBasedLinkingValues(int mode)
+        {
+            return Enumerable.Repeat(ActiLumeModeViewModelDefaults.LinkingOptions.Keys.Min(), 16).ToArray();
+        }
+
+        public int GetOccupancyMode(int mode, int group)
+        {
+            return ActiLumeModeViewModelDefaults.OccupancyModes.Keys.Min();
+        }
+
+        public bool GetActivateDaylightRegulation(int mode, int group)
+        {
+            return false;
+        }
+
+        public bool GetDaylightRegulation(int mode, int group)
+        {
+            return false;
         }
 
         /// <summary>

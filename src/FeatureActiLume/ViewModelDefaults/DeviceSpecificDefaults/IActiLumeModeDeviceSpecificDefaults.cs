@@ -1,0 +1,25 @@
+namespace FeatureActiLume.ViewModelDefaults.DeviceSpecificDefaults
+{
+    /// <summary>
+    /// Device defaults of a mode, per mode and, for the light groups, per group.
+    /// </summary>
+    public interface IActiLumeModeDeviceSpecificDefaults
+    {
+        int GetHoldTimer(int mode);
+        int GetProlongTimer(int mode);
+        int GetSmartTimer(int mode);
+        int GetGraceTimer(int mode);
+        int GetLightStatus(int mode);
+        int GetBackgroundLevel(int mode);
+        int GetRetentionTime(int mode);
+        bool GetGraceFading(int mode);
+        int[] GetGroupBasedLinkingValues(int mode);
+        int[] GetModeBasedLinkingValues(int mode);
+        int GetOccupancyMode(int mode, int group);
+        bool GetActivateDaylightRegulation(int mode, int group);
+        bool GetDaylightRegulation(int mode, int group);
+        int GetDaylightRegulationOffset(int mode, int group);
+        bool GetDaylightSwitching(int mode, int group);
+        bool GetDaylightOverride(int mode, int group);
+    }
+}
