@@ -25,6 +25,7 @@ var featureSets = new FeatureSet.Descriptor[]
 dynamic specialParameters = new ExpandoObject();
 specialParameters.Mode = Mode;
 specialParameters.FullFunctionality = true;
+specialParameters.Scene = 3;
 specialParameters.AvailableModes = new List<int> { 1, 2, Mode };
 
 foreach (var type in typeof(FeatureActiLumeWirelessMode).Assembly.GetTypes().Where(t => typeof(IFeaturePlugin).IsAssignableFrom(t)))

@@ -59,6 +59,12 @@ namespace FeatureActiLume {
             }
         }
         
+        internal static string ERROR_InvalidViewModel {
+            get {
+                return ResourceManager.GetString("ERROR_InvalidViewModel", resourceCulture);
+            }
+        }
+        
         internal static string ModeOptionMissingWarning {
             get {
                 return ResourceManager.GetString("ModeOptionMissingWarning", resourceCulture);
