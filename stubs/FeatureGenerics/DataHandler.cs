@@ -43,12 +43,12 @@ namespace FeatureGenerics.DataHandler
     public abstract class FeatureDataHandlerBase
     {
         private FeatureScript _script;
+        private FeatureViewModelData _tempModel;
 
         protected FeatureDataHandlerBase(FeatureViewModel viewModel, IFeatures features)
         {
             Model = viewModel;
             FeatureId = features.FeatureId;
-            TempModel = (FeatureViewModelData)viewModel?.Clone();
         }
 
         public string FeatureId { get; }
@@ -56,8 +56,12 @@ namespace FeatureGenerics.DataHandler
         /// <summary>The edited model.</summary>
         public FeatureViewModel Model { get; }
 
-        /// <summary>A clone of Model that device reads fill.</summary>
-        public FeatureViewModelData TempModel { get; protected set; }
+        /// <summary>A clone of Model, taken when it is first used, that device reads fill.</summary>
+        public FeatureViewModelData TempModel
+        {
+            get { return _tempModel ??= (FeatureViewModelData)Model?.Clone(); }
+            protected set { _tempModel = value; }
+        }
 
         /// <summary>The feature's script; the handler hears through it when a read has filled a table.</summary>
         public FeatureScript Script
