@@ -26,6 +26,7 @@ dynamic specialParameters = new ExpandoObject();
 specialParameters.Mode = Mode;
 specialParameters.FullFunctionality = true;
 specialParameters.Scene = 3;
+specialParameters.NumberOfModes = 16;
 specialParameters.AvailableModes = new List<int> { 1, 2, Mode };
 
 foreach (var type in typeof(FeatureActiLumeWirelessMode).Assembly.GetTypes().Where(t => typeof(IFeaturePlugin).IsAssignableFrom(t)))
@@ -38,36 +39,60 @@ foreach (var type in typeof(FeatureActiLumeWirelessMode).Assembly.GetTypes().Whe
     Console.WriteLine($"== {plugin.FeatureId}");
 
     FeatureViewModel model = plugin.GetViewModel(Version, specialParametersObject: special);
-    try
+    Step("defaults", () =>
     {
         plugin.InitializeViewModel(null, model, node);
-        Console.WriteLine($"defaults:  {Describe(model)}");
-    }
-    catch (Exception exception)
-    {
-        Console.WriteLine($"defaults:  not applied: {exception.GetType().Name}: {exception.Message}");
-    }
+        return Describe(model);
+    });
 
     FeatureDataHandlerBase handler = plugin.GetDataHandler(model);
     handler.Script = plugin.GetScript(scriptId, communication, special);
     handler.ReadNode = node;
     handler.WriteNode = node;
 
-    int logged = communication.Device(node).Log.Count;
-    handler.WriteConfiguration();
-    Console.WriteLine($"written:   {communication.Device(node).Log.Count - logged} device entries");
-    handler.ReadConfiguration();
-    Console.WriteLine($"read back: {Describe((FeatureViewModel)handler.TempModel)}");
+    Step("written", () =>
+    {
+        int logged = communication.Device(node).Log.Count;
+        handler.WriteConfiguration();
+        return $"{communication.Device(node).Log.Count - logged} device entries";
+    });
+    Step("read back", () =>
+    {
+        handler.ReadConfiguration();
+        return Describe((FeatureViewModel)handler.TempModel);
+    });
 
     var file = (IFileDataHandler)handler;
-    FeatureData saved = file.GetFeatureData(true);
-    FeatureViewModel loaded = file.SetFeatureData(saved, true, true);
-    Console.WriteLine($"saved:     {string.Join(", ", saved.ItemData.Keys)}");
-    Console.WriteLine($"loaded:    {(loaded == null ? "nothing" : Describe(loaded))}");
+    FeatureData saved = null;
+    Step("saved", () =>
+    {
+        saved = file.GetFeatureData(true);
+        return string.Join(", ", saved.ItemData.Keys);
+    });
+    Step("loaded", () =>
+    {
+        FeatureViewModel loaded = file.SetFeatureData(saved, true, true);
+        return loaded == null ? "nothing" : Describe(loaded);
+    });
     foreach (string error in handler.ErrorMessages)
     {
         Console.WriteLine($"error:     {error}");
     }
+}
+
+// Runs one step of the host's part and prints what came back, or what it threw.
+static void Step(string name, Func<string> step)
+{
+    string result;
+    try
+    {
+        result = step();
+    }
+    catch (Exception exception)
+    {
+        result = $"failed: {exception.GetType().Name}: {exception.Message}";
+    }
+    Console.WriteLine($"{name + ":",-11}{result}");
 }
 
 static string Describe(FeatureViewModel model)

@@ -9,6 +9,16 @@ namespace FeatureActiLume
     internal static class FeatureActiLumeUtility
     {
         /// <summary>
+        /// The allowed values of a refused group, offset or percentage value, for the scripts'
+        /// range messages.
+        /// </summary>
+        internal static string GroupValueCaption => "a group number";
+
+        internal static string OffsetValueCaption => "an offset step";
+
+        internal static string PercentageValueCaption => "a percentage";
+
+        /// <summary>
         /// Throws an ArgumentException naming the value when it lies outside [min, max].
         /// </summary>
         internal static void ValidateValueIsWithinRange(string name, int value, int min, int max)

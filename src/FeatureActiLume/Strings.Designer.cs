@@ -59,6 +59,18 @@ namespace FeatureActiLume {
             }
         }
         
+        internal static string DaylightOffsetRangeErrorWarning {
+            get {
+                return ResourceManager.GetString("DaylightOffsetRangeErrorWarning", resourceCulture);
+            }
+        }
+        
+        internal static string Error_CannotSaveDataIsNotValid {
+            get {
+                return ResourceManager.GetString("Error_CannotSaveDataIsNotValid", resourceCulture);
+            }
+        }
+        
         internal static string ERROR_InvalidViewModel {
             get {
                 return ResourceManager.GetString("ERROR_InvalidViewModel", resourceCulture);

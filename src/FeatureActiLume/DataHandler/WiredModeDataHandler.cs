@@ -42,7 +42,7 @@ namespace FeatureActiLume.DataHandler
             // items, after reporting the error.
             if (!Model.IsValid)
             {
-                InvokeErrorMessage(ActiLumeRealStrings.Error_CannotSaveDataIsNotValid);
+                InvokeErrorMessage(Strings.Error_CannotSaveDataIsNotValid);
                 return featureData;
             }
 

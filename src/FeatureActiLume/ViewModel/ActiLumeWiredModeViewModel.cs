@@ -1,8 +1,6 @@
 using System.Linq;
 using FeatureGenerics.Data;
 using FeatureGenerics.ModelPropertyChange;
-using FeatureActiLume.Model;
-using FeatureActiLume.Data;
 using Utility.Conversion;
 using Utility.Property;
 using Utility.Property.Tree;

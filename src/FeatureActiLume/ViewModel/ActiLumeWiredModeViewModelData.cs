@@ -116,16 +116,20 @@ namespace FeatureActiLume.ViewModel
 
         /// <summary>
         /// Used only by Clone. Parameters are rebuilt fresh and then filled by base.Copy, so the
-        /// clone does not share parameter objects through this constructor. The linking flags and
-        /// FullFunctionality are set before base.Copy runs.
+        /// clone does not share parameter objects through this constructor. The number of modes
+        /// sizes the mode-based linking before the dictionary is built; the linking and group 5
+        /// flags, the device defaults and FullFunctionality are set before base.Copy runs.
         /// </summary>
         private ActiLumeWiredModeViewModelData(ActiLumeWiredModeViewModelData model)
             : base(model.FeatureId, model.ReadableName, model.FeatureVersion, model.FeatureIdExtension)
         {
             this._mode = model.Mode;
+            this._numberOfModes = model._numberOfModes;
             this.InitializeParameterDictionary();
             this.HasGroupBasedLinking = model.HasGroupBasedLinking;
             this.HasModeBasedLinking = model.HasModeBasedLinking;
+            this.HasGroup5 = model.HasGroup5;
+            this.DeviceRealDefaults = model.DeviceRealDefaults;
             this.FullFunctionality = model.FullFunctionality;
 
             this.ValidateModelDelegate = ActiLumeWiredModeRules.ApplyWiredModeRules;
@@ -169,9 +173,9 @@ namespace FeatureActiLume.ViewModel
         public ContainerParameter<Parameter<int>> ModeBasedLinkingValues { get { return this.Parameters[ActiLumeWiredModeParameters.ModeBasedLinking] as ContainerParameter<Parameter<int>>; } }
         public ContainerParameter<Parameter<int>> GroupBasedLinkingValues { get { return this.Parameters[ActiLumeWiredModeParameters.GroupBasedLinking] as ContainerParameter<Parameter<int>>; } }
 
-        public Parameter<int> GraceTimer { get { return this.Parameters[ActiLumeModeParameters.GraceTimer] as Parameter<int>; } }
-        public Parameter<bool> GraceFading { get { return this.Parameters[ActiLumeModeParameters.GraceFading] as Parameter<bool>; } }
-        public Parameter<int> RetentionTime { get { return this.Parameters[ActiLumeModeParameters.RetentionTime] as Parameter<int>; } }
+        public Parameter<int> GraceTimer { get { return this.Parameters[ActiLumeWiredModeParameters.GraceTimer] as Parameter<int>; } }
+        public Parameter<bool> GraceFading { get { return this.Parameters[ActiLumeWiredModeParameters.GraceFading] as Parameter<bool>; } }
+        public Parameter<int> RetentionTime { get { return this.Parameters[ActiLumeWiredModeParameters.RetentionTime] as Parameter<int>; } }
 
         #endregion
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace FeatureActiLume.ViewModelDefaults.DeviceSpecificDefaults.ActiLumeWiredDefaults
 {
@@ -268,6 +269,26 @@ namespace FeatureActiLume.ViewModelDefaults.DeviceSpecificDefaults.ActiLumeWired
             // group past the array length.
             return linking[mode][group];
         }
+
+        /// <summary>
+        /// The defaults below are not in this device's tables: each is the lowest value of its
+        /// parameter's range in the wired mode view model, and false for a flag, so applying
+        /// defaults leaves those parameters as constructed.
+        /// </summary>
+        public int GetProlongTimer(int mode) => ActiLumeWiredModeViewModelDefaults.MinProlongTimer;
+
+        public int GetSmartTimer(int mode) => ActiLumeWiredModeViewModelDefaults.MinSmartTimer;
+
+        /// <summary>
+        /// One value for each of the 16 mode-based linking entries the device holds.
+        /// </summary>
+        public int[] GetModeBasedLinkingValues(int mode) => Enumerable.Repeat(ActiLumeWiredModeViewModelDefaults.LinkingOptions.Keys.Min(), 16).ToArray();
+
+        public int GetOccupancyMode(int mode, int group) => ActiLumeWiredModeViewModelDefaults.OccupancyModes.Keys.Min();
+
+        public int GetSwitchOnLevel(int mode, int group) => ActiLumeWiredModeViewModelDefaults.MinSwitchOnLevel;
+
+        public bool GetDaylightRegulation(int mode, int group) => false;
 
         /// <summary>
         /// Builds an int array of the given length, all zero, then sets values[index] = value for
