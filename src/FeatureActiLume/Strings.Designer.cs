@@ -53,6 +53,12 @@ namespace FeatureActiLume {
             }
         }
         
+        internal static string ColorMood {
+            get {
+                return ResourceManager.GetString("ColorMood", resourceCulture);
+            }
+        }
+        
         internal static string DataHandler_Error_FailedToSaveCheckSettings {
             get {
                 return ResourceManager.GetString("DataHandler_Error_FailedToSaveCheckSettings", resourceCulture);
@@ -65,6 +71,18 @@ namespace FeatureActiLume {
             }
         }
         
+        internal static string DimBehavior {
+            get {
+                return ResourceManager.GetString("DimBehavior", resourceCulture);
+            }
+        }
+        
+        internal static string DimLevel {
+            get {
+                return ResourceManager.GetString("DimLevel", resourceCulture);
+            }
+        }
+        
         internal static string Error_CannotSaveDataIsNotValid {
             get {
                 return ResourceManager.GetString("Error_CannotSaveDataIsNotValid", resourceCulture);
@@ -74,6 +92,42 @@ namespace FeatureActiLume {
         internal static string ERROR_InvalidViewModel {
             get {
                 return ResourceManager.GetString("ERROR_InvalidViewModel", resourceCulture);
+            }
+        }
+        
+        internal static string FeatureSet_DimBehaviorValueName {
+            get {
+                return ResourceManager.GetString("FeatureSet_DimBehaviorValueName", resourceCulture);
+            }
+        }
+        
+        internal static string FeatureSet_DimBehaviorValueRange {
+            get {
+                return ResourceManager.GetString("FeatureSet_DimBehaviorValueRange", resourceCulture);
+            }
+        }
+        
+        internal static string FeatureSet_LevelValueName {
+            get {
+                return ResourceManager.GetString("FeatureSet_LevelValueName", resourceCulture);
+            }
+        }
+        
+        internal static string FeatureSet_LevelValueRange {
+            get {
+                return ResourceManager.GetString("FeatureSet_LevelValueRange", resourceCulture);
+            }
+        }
+        
+        internal static string GroupData {
+            get {
+                return ResourceManager.GetString("GroupData", resourceCulture);
+            }
+        }
+        
+        internal static string ModelIsNotOfCorrectType {
+            get {
+                return ResourceManager.GetString("ModelIsNotOfCorrectType", resourceCulture);
             }
         }
         
@@ -668,6 +722,12 @@ namespace FeatureActiLume {
         internal static string ResourceText96 {
             get {
                 return ResourceManager.GetString("ResourceText96", resourceCulture);
+            }
+        }
+        
+        internal static string Script_SceneDataIsNull {
+            get {
+                return ResourceManager.GetString("Script_SceneDataIsNull", resourceCulture);
             }
         }
         
