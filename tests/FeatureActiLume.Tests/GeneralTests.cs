@@ -1,4 +1,3 @@
-using System.Dynamic;
 using CommLayer.ActiLume.Translatables;
 using FeatureActiLume.ViewModel;
 using FeatureGenerics.DataHandler;
@@ -10,12 +9,7 @@ namespace FeatureActiLume.Tests
 {
     public class GeneralTests
     {
-        private static object Special(bool fullFunctionality)
-        {
-            dynamic special = new ExpandoObject();
-            special.FullFunctionality = fullFunctionality;
-            return special;
-        }
+        private static object Special(bool fullFunctionality) => Harness.Special(new { FullFunctionality = fullFunctionality });
 
         /// <summary>A model with every value in range, the device defaults' setpoint replaced.</summary>
         private static Harness Start(bool fullFunctionality)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Dynamic;
 using CommLayer;
 using FeatureGenerics.DataHandler;
 using FeatureGenerics.Interfaces;
@@ -36,6 +37,17 @@ namespace FeatureActiLume.Tests
         public MemoryBankDevice Device => Communication.Device(NodeInUse);
         public List<string> Log => Device.Log;
         public List<string> Errors => Handler.ErrorMessages;
+
+        /// <summary>The special parameters object the host passes: an ExpandoObject with these values.</summary>
+        public static object Special(object values)
+        {
+            IDictionary<string, object> special = new ExpandoObject();
+            foreach (var property in values.GetType().GetProperties())
+            {
+                special[property.Name] = property.GetValue(values);
+            }
+            return special;
+        }
 
         /// <summary>The read model the handler filled.</summary>
         public T Read<T>() where T : FeatureViewModel

@@ -1,5 +1,4 @@
 using System;
-using System.Dynamic;
 using System.Linq;
 using CommLayer.ActiLume.Translatables;
 using FeatureActiLume.ViewModel;
@@ -13,13 +12,7 @@ namespace FeatureActiLume.Tests
     {
         private const int Mode = 5;
 
-        private static object Special(bool fullFunctionality)
-        {
-            dynamic special = new ExpandoObject();
-            special.Mode = Mode;
-            special.FullFunctionality = fullFunctionality;
-            return special;
-        }
+        private static object Special(bool fullFunctionality) => Harness.Special(new { Mode, FullFunctionality = fullFunctionality });
 
         /// <summary>
         /// The mode's device defaults throw under the hidden-value stand-in (see the defaults

@@ -1,5 +1,4 @@
 using System;
-using System.Dynamic;
 using CommLayer.ActiLume.Translatables;
 using FeatureActiLume.ViewModel;
 using NetworkLayout;
@@ -12,13 +11,7 @@ namespace FeatureActiLume.Tests
     {
         private const int Scene = 3;
 
-        private static object Special(bool fullFunctionality)
-        {
-            dynamic special = new ExpandoObject();
-            special.Scene = Scene;
-            special.FullFunctionality = fullFunctionality;
-            return special;
-        }
+        private static object Special(bool fullFunctionality) => Harness.Special(new { Scene, FullFunctionality = fullFunctionality });
 
         private static Harness Start(bool fullFunctionality)
         {

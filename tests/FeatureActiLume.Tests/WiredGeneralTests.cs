@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Dynamic;
 using CommLayer.ActiLume.Translatables;
 using FeatureActiLume.ViewModel;
 using NetworkLayout;
@@ -10,12 +9,7 @@ namespace FeatureActiLume.Tests
 {
     public class WiredGeneralTests
     {
-        private static object Special()
-        {
-            dynamic special = new ExpandoObject();
-            special.AvailableModes = new List<int> { 1, 2, 4 };
-            return special;
-        }
+        private static object Special() => Harness.Special(new { AvailableModes = new List<int> { 1, 2, 4 } });
 
         /// <summary>A model with every value in range, the device defaults' setpoint replaced.</summary>
         private static Harness Start()

@@ -1,5 +1,4 @@
 using System;
-using System.Dynamic;
 using System.Linq;
 using CommLayer.ActiLume.Translatables;
 using FeatureActiLume.ViewModel;
@@ -12,14 +11,8 @@ namespace FeatureActiLume.Tests
 {
     public class WiredModeTests
     {
-        private static object Special(bool fullFunctionality, int mode)
-        {
-            dynamic special = new ExpandoObject();
-            special.Mode = mode;
-            special.NumberOfModes = 16;
-            special.FullFunctionality = fullFunctionality;
-            return special;
-        }
+        private static object Special(bool fullFunctionality, int mode) =>
+            Harness.Special(new { Mode = mode, NumberOfModes = 16, FullFunctionality = fullFunctionality });
 
         /// <summary>
         /// The model of a mode whose device defaults are known. InitializeViewModel keeps the

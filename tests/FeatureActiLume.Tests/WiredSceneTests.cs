@@ -1,4 +1,3 @@
-using System.Dynamic;
 using System.Linq;
 using CommLayer.ActiLume.Translatables;
 using FeatureActiLume.ViewModel;
@@ -13,13 +12,7 @@ namespace FeatureActiLume.Tests
     {
         private const int Scene = 3;
 
-        private static object Special(bool fullFunctionality)
-        {
-            dynamic special = new ExpandoObject();
-            special.Scene = Scene;
-            special.FullFunctionality = fullFunctionality;
-            return special;
-        }
+        private static object Special(bool fullFunctionality) => Harness.Special(new { Scene, FullFunctionality = fullFunctionality });
 
         private static Harness Start(bool fullFunctionality)
         {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Dynamic;
 using FeatureActiLume.ViewModel;
 using FeatureGenerics.DataHandler;
 using NetworkLayout;
@@ -12,12 +11,7 @@ namespace FeatureActiLume.Tests
 {
     public class WirelessGeneralTests
     {
-        private static object Special(params int[] availableModes)
-        {
-            dynamic special = new ExpandoObject();
-            special.AvailableModes = new List<int>(availableModes);
-            return special;
-        }
+        private static object Special(params int[] availableModes) => Harness.Special(new { AvailableModes = new List<int>(availableModes) });
 
         private static Harness Start(params int[] availableModes)
         {
