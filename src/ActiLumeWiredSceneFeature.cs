@@ -143,7 +143,7 @@ internal class ActiLumeWiredSceneFeature : FeatureScript
                 queuedActions.Add(() => RetrieveExistingPalette(node));
             }
 
-            this.QueueActions(queuedActions, thisFeatKey, ReadWriteStatus.Write, node);
+            this.QueueActions(queuedActions, thisFeatKey, ReadWriteStatus.Read, node);
         }
     }
 
@@ -201,7 +201,7 @@ internal class ActiLumeWiredSceneFeature : FeatureScript
                 queuedActions.Add(() => SetChannelParameters(thisSceneData, newIndex, sceneNumber, node));
             }
 
-            this.QueueActions(queuedActions, thisFeatKey, ReadWriteStatus.Read, node);
+            this.QueueActions(queuedActions, thisFeatKey, ReadWriteStatus.Write, node);
         }
     }
 

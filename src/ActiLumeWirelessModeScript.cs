@@ -303,8 +303,9 @@ class ActiLumeWirelessModeScript : FeatureScript
         // Replies for any other address are ignored and leave the buffer untouched.
         if (message.Addr != GROUP_OCCUPANCY_MODE)
             return;
-        // Only the two low bits of the stored byte are kept as the group id.
-        _groupDataReadBuffer.GroupId = message.Data[0] & 0x03;
+        // The three low bits of the stored byte are kept as the group id, so every value 0..4
+        // that the group write accepts reads back unchanged.
+        _groupDataReadBuffer.GroupId = message.Data[0] & 0x07;
 
         switch (message.Addr)
         {

@@ -62,7 +62,7 @@ namespace FeatureActiLume.Tests
         }
 
         [Fact]
-        public void Read_BankBytesReachTempModelAndProlong255IsInfinite()
+        public void Read_BankBytesReachTempModelProlong255IsInfiniteAndOccupancy4StaysFour()
         {
             var host = Start();
             byte[] settings = host.Device.Bank(0x6440);
@@ -72,7 +72,7 @@ namespace FeatureActiLume.Tests
             settings[0x0A] = 20;
             settings[0x0E] = 0x00;
             settings[0x0F] = 17;
-            host.Device.Bank(0x6441)[0x04] = 0x06;
+            host.Device.Bank(0x6441)[0x04] = 0x04;
             host.Device.Bank((ushort)ResourceLoader.GetInt(68))[ResourceLoader.GetInt(3)] = 4;
 
             var read = host.Read<ActiLumeWirelessModeViewModelData>();
@@ -85,7 +85,7 @@ namespace FeatureActiLume.Tests
             Assert.Equal(20, read.ProlongTimeBackgroundLevel.Value);
             Assert.Equal(17, read.CalibratedSetpoint.Value);
             Assert.Equal(4, read.RetentionTime.Value);
-            Assert.Equal(2, read.GroupData.Parameters[0].OccupancyMode.Value);
+            Assert.Equal(4, read.GroupData.Parameters[0].OccupancyMode.Value);
             Assert.Equal(0, Model(host).HoldTimer.Value);
             Assert.Equal("command 643D 70: 05 00", host.Log[0]);
         }
