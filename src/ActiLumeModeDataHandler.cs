@@ -179,48 +179,48 @@ class ActiLumeModeDataHandler : FeatureDataHandlerBase, IFileDataHandler
     /// </summary>
     public override void ResetConfiguration()
     {
-        ExecuteReadWriteFunction(() => ((FeatureScript2)Script).RequestGeneralModeSettings(Model.Mode, base.WriteNode), FeatureSet.ActiLumeMode.GeneralValues);
+        ExecuteReadWriteFunction(() => ((ActiLumeModeScript)Script).RequestGeneralModeSettings(Model.Mode, base.WriteNode), FeatureSet.ActiLumeMode.GeneralValues);
         
-        ExecuteReadWriteFunction(() => ((FeatureScript2)Script).RequestGroupModeSettings(Model.Mode, base.WriteNode), FeatureSet.ActiLumeMode.GroupValues);
+        ExecuteReadWriteFunction(() => ((ActiLumeModeScript)Script).RequestGroupModeSettings(Model.Mode, base.WriteNode), FeatureSet.ActiLumeMode.GroupValues);
 
         if (Model.FullFunctionality)
         {
-            ExecuteReadWriteFunction(() => ((FeatureScript2)Script).RequestModeBasedLinking(Model.Mode, base.WriteNode), FeatureSet.ActiLumeMode.ModeBasedLinking);
+            ExecuteReadWriteFunction(() => ((ActiLumeModeScript)Script).RequestModeBasedLinking(Model.Mode, base.WriteNode), FeatureSet.ActiLumeMode.ModeBasedLinking);
         }
 
-        ExecuteReadWriteFunction(() => ((FeatureScript2)Script).RequestGroupBasedLinking(Model.Mode, base.WriteNode), FeatureSet.ActiLumeMode.GroupBasedLinking);
+        ExecuteReadWriteFunction(() => ((ActiLumeModeScript)Script).RequestGroupBasedLinking(Model.Mode, base.WriteNode), FeatureSet.ActiLumeMode.GroupBasedLinking);
     }
 
     public override void ReadConfiguration()
     {
         // The reads only queue requests. Results arrive later through HandleFeatureDataReceived
         // and land in TempModel, not in Model.
-        ExecuteReadWriteFunction(() => ((FeatureScript2)Script).QueueModeReads(Model.Mode, base.ReadNode), FeatureSet.ActiLumeMode.GeneralValues);
+        ExecuteReadWriteFunction(() => ((ActiLumeModeScript)Script).QueueModeReads(Model.Mode, base.ReadNode), FeatureSet.ActiLumeMode.GeneralValues);
 
-        ExecuteReadWriteFunction(() => ((FeatureScript2)Script).QueueModeChannelReads(Model.Mode, base.ReadNode), FeatureSet.ActiLumeMode.GroupValues);
+        ExecuteReadWriteFunction(() => ((ActiLumeModeScript)Script).QueueModeChannelReads(Model.Mode, base.ReadNode), FeatureSet.ActiLumeMode.GroupValues);
 
         if (Model.FullFunctionality)
         {
-            ExecuteReadWriteFunction(() => ((FeatureScript2)Script).QueueModeLinkingReads(Model.Mode, base.ReadNode), FeatureSet.ActiLumeMode.ModeBasedLinking);
+            ExecuteReadWriteFunction(() => ((ActiLumeModeScript)Script).QueueModeLinkingReads(Model.Mode, base.ReadNode), FeatureSet.ActiLumeMode.ModeBasedLinking);
         }
 
-        ExecuteReadWriteFunction(() => ((FeatureScript2)Script).QueueGroupLinkingReads(Model.Mode, base.ReadNode), FeatureSet.ActiLumeMode.GroupBasedLinking);
+        ExecuteReadWriteFunction(() => ((ActiLumeModeScript)Script).QueueGroupLinkingReads(Model.Mode, base.ReadNode), FeatureSet.ActiLumeMode.GroupBasedLinking);
     }
 
     public override void WriteConfiguration()
     {
-        ExecuteReadWriteFunction(() => ((FeatureScript2)Script).WriteModeGeneralData(this.GeneralValuesToParameters(), Model.Mode, base.WriteNode), FeatureSet.ActiLumeMode.GeneralValues);
+        ExecuteReadWriteFunction(() => ((ActiLumeModeScript)Script).WriteModeGeneralData(this.GeneralValuesToParameters(), Model.Mode, base.WriteNode), FeatureSet.ActiLumeMode.GeneralValues);
 
-        ExecuteReadWriteFunction(() => ((FeatureScript2)Script).WriteModeBasedLinking(this.GroupValuesToParameters(), Model.Mode, base.WriteNode), FeatureSet.ActiLumeMode.GroupValues);
+        ExecuteReadWriteFunction(() => ((ActiLumeModeScript)Script).WriteModeBasedLinking(this.GroupValuesToParameters(), Model.Mode, base.WriteNode), FeatureSet.ActiLumeMode.GroupValues);
 
         // Mode-based linking is skipped in reduced mode, in the same way as in the read and reset
         // steps.
         if (Model.FullFunctionality)
         {
-            ExecuteReadWriteFunction(() => ((FeatureScript2)Script).WriteModeBasedLinking(this.LinkValuesToParameters(Model.ModeBasedLinkingValues), Model.Mode, base.WriteNode), FeatureSet.ActiLumeMode.ModeBasedLinking);
+            ExecuteReadWriteFunction(() => ((ActiLumeModeScript)Script).WriteModeBasedLinking(this.LinkValuesToParameters(Model.ModeBasedLinkingValues), Model.Mode, base.WriteNode), FeatureSet.ActiLumeMode.ModeBasedLinking);
         }
 
-        ExecuteReadWriteFunction(() => ((FeatureScript2)Script).WriteGroupBasedLinking(this.LinkValuesToParameters(Model.GroupBasedLinkingValues), Model.Mode, base.WriteNode), FeatureSet.ActiLumeMode.GroupBasedLinking);
+        ExecuteReadWriteFunction(() => ((ActiLumeModeScript)Script).WriteGroupBasedLinking(this.LinkValuesToParameters(Model.GroupBasedLinkingValues), Model.Mode, base.WriteNode), FeatureSet.ActiLumeMode.GroupBasedLinking);
     }
 
     /// <summary>

@@ -33,7 +33,7 @@ namespace FeatureActiLume
             if (scriptId == FeatureSet.ActiLumeMode.ParametersScriptId)
             {
                 bool fullFunctionality = ((dynamic)specialParametersObject).FullFunctionality;
-                return new FeatureScript2(commManager, fullFunctionality);
+                return new ActiLumeModeScript(commManager, fullFunctionality);
             }
 
             return null;

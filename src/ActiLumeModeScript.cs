@@ -11,7 +11,7 @@ using FeatureGenerics.Scripts;
 using NetworkLayout;
 using static Utility.FeatureSet;
 
-internal class FeatureScript2 : FeatureScript
+internal class ActiLumeModeScript : FeatureScript
 {
     #region Private Fields
 
@@ -53,7 +53,7 @@ internal class FeatureScript2 : FeatureScript
 
     #region Main Body
 
-    internal FeatureScript2(ICommunicationManager commManager, bool fullFunctionality)
+    internal ActiLumeModeScript(ICommunicationManager commManager, bool fullFunctionality)
         : base(commManager, null)
     {
         _fullFunctionality = fullFunctionality;
