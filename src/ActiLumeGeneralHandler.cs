@@ -197,17 +197,17 @@ internal class ActiLumeGeneralHandler : FeatureDataHandlerBase, IFileDataHandler
     private ActiLumeGeneralData ConvertModelToActiLumeData()
     {
         var actiLumeGeneralData = new ActiLumeGeneralData();
-        actiLumeGeneralData.Mode = ViewModel.Region.Value;
-        actiLumeGeneralData.CalibratedSetpoint = ViewModel.Mode.Value;
-        actiLumeGeneralData.DaliConfig = ViewModel.CalibratedSetpoint.Value;
-        actiLumeGeneralData.ApplicationMode = ViewModel.Configuration.Value;
+        actiLumeGeneralData.Region = ViewModel.Region.Value;
+        actiLumeGeneralData.Mode = ViewModel.Mode.Value;
+        actiLumeGeneralData.CalibratedSetpoint = ViewModel.CalibratedSetpoint.Value;
+        actiLumeGeneralData.Configuration = ViewModel.Configuration.Value;
         actiLumeGeneralData.IrChannel = ViewModel.IrChannel.Value;
-        actiLumeGeneralData.SendHvacMessages = ViewModel.BurnIn.Value;
+        actiLumeGeneralData.BurnIn = ViewModel.BurnIn.Value;
         actiLumeGeneralData.WalkTest = ViewModel.WalkTest.Value;
-        actiLumeGeneralData.BurnIn = ViewModel.SendHvacMessages.Value;
+        actiLumeGeneralData.SendHvacMessages = ViewModel.SendHvacMessages.Value;
 
-        actiLumeGeneralData.Region = ViewModel.OccupancySharing.Value;
-        actiLumeGeneralData.OccupancySharing = ViewModel.FadeTime.Value;
+        actiLumeGeneralData.OccupancySharing = ViewModel.OccupancySharing.Value;
+        actiLumeGeneralData.FadeTime = ViewModel.FadeTime.Value;
 
         return actiLumeGeneralData;
     }

@@ -80,26 +80,26 @@ class ActiLumeGeneralScript : FeatureScript
         }
 
         ValidateValueIsWithinRange(
+            nameof(actiLumeGeneralData.Region),
+            actiLumeGeneralData.Region,
+            0, 1
+        );
+
+        ValidateValueIsWithinRange(
             nameof(actiLumeGeneralData.Mode),
             actiLumeGeneralData.Mode,
-            0, 1
+            1, ResourceLoader.GetInt(18)
         );
 
         ValidateValueIsWithinRange(
             nameof(actiLumeGeneralData.CalibratedSetpoint),
             actiLumeGeneralData.CalibratedSetpoint,
-            1, ResourceLoader.GetInt(18)
-        );
-
-        ValidateValueIsWithinRange(
-            nameof(actiLumeGeneralData.DaliConfig),
-            actiLumeGeneralData.DaliConfig,
             0, ResourceLoader.GetInt(19)
         );
 
         ValidateValueIsWithinRange(
-            nameof(actiLumeGeneralData.ApplicationMode),
-            actiLumeGeneralData.ApplicationMode,
+            nameof(actiLumeGeneralData.Configuration),
+            actiLumeGeneralData.Configuration,
             0, 2
         );
 
@@ -110,8 +110,8 @@ class ActiLumeGeneralScript : FeatureScript
         );
 
         ValidateValueIsWithinRange(
-            nameof(actiLumeGeneralData.Region),
-            actiLumeGeneralData.Region,
+            nameof(actiLumeGeneralData.OccupancySharing),
+            actiLumeGeneralData.OccupancySharing,
             0, 2
         );
 
@@ -120,8 +120,8 @@ class ActiLumeGeneralScript : FeatureScript
         if (_fullFunctionality)
         {
             ValidateValueIsWithinRange(
-                nameof(actiLumeGeneralData.OccupancySharing),
-                actiLumeGeneralData.OccupancySharing,
+                nameof(actiLumeGeneralData.FadeTime),
+                actiLumeGeneralData.FadeTime,
                 0, ResourceLoader.GetInt(17)
             );
         }
@@ -149,16 +149,16 @@ class ActiLumeGeneralScript : FeatureScript
         // Values are added by position, so their order decides which of the constructor's columns
         // each one lands in.
         rows.Add(
+            actiLumeGeneralData.Region,
             actiLumeGeneralData.Mode,
             actiLumeGeneralData.CalibratedSetpoint,
-            actiLumeGeneralData.DaliConfig,
-            actiLumeGeneralData.ApplicationMode,
-            actiLumeGeneralData.Region,
-            actiLumeGeneralData.IrChannel,
-            actiLumeGeneralData.SendHvacMessages,
-            actiLumeGeneralData.WalkTest,
+            actiLumeGeneralData.Configuration,
             actiLumeGeneralData.OccupancySharing,
-            actiLumeGeneralData.BurnIn
+            actiLumeGeneralData.IrChannel,
+            actiLumeGeneralData.BurnIn,
+            actiLumeGeneralData.WalkTest,
+            actiLumeGeneralData.FadeTime,
+            actiLumeGeneralData.SendHvacMessages
         );
     }
 
@@ -178,36 +178,36 @@ class ActiLumeGeneralScript : FeatureScript
 
     protected void WriteGeneralDataBanks(ActiLumeGeneralData actiLumeGeneralData, NetworkNode node)
     {
-        // Validated to 0..2, so it fits in bits 0-1 of the mode byte.
-        var applicationMode = (Byte)actiLumeGeneralData.ApplicationMode;
+        // Validated to 0..2, so it fits in bits 0-1 of the port configuration byte.
+        var configuration = (Byte)actiLumeGeneralData.Configuration;
 
-        // Bit 2 holds the HVAC flag and bit 3 the walk-test flag. For example, ApplicationMode 2
-        // with HVAC on and walk test off gives 0x06.
-        var sendHvacMessages = (Byte)((actiLumeGeneralData.SendHvacMessages ? 1 : 0) << 2);
+        // Bit 2 holds the burn-in flag and bit 3 the walk-test flag. For example, Configuration 2
+        // with burn-in on and walk test off gives 0x06.
+        var burnIn = (Byte)((actiLumeGeneralData.BurnIn ? 1 : 0) << 2);
         var walkTest = (Byte)((actiLumeGeneralData.WalkTest ? 1 : 0) << 3);
 
-        var modeMask = (Byte)(applicationMode | sendHvacMessages | walkTest);
+        var daliPortConfiguration = (Byte)(configuration | burnIn | walkTest);
 
-        // Bit 0 is burn-in. The other value is shifted left by one to sit above it, so 3 with
-        // burn-in set gives 0x07.
-        var booleanMask = (Byte)(actiLumeGeneralData.BurnIn ? 0x01 : 0x00);
+        // Bit 0 is the HVAC flag. The fade time is shifted left by one to sit above it, so 3 with
+        // the HVAC flag set gives 0x07.
+        var sendHvacMessages = (Byte)(actiLumeGeneralData.SendHvacMessages ? 0x01 : 0x00);
 
-        var fadeTimeMask = _fullFunctionality ? (Byte)(actiLumeGeneralData.OccupancySharing << 1) : (Byte)(_fadeTimeBuffer << 1);
+        var fadeTimeMask = _fullFunctionality ? (Byte)(actiLumeGeneralData.FadeTime << 1) : (Byte)(_fadeTimeBuffer << 1);
 
-        var outputConfiguration = (Byte)(booleanMask | fadeTimeMask);
+        var outputConfiguration = (Byte)(sendHvacMessages | fadeTimeMask);
 
         // All field writes and the settings command happen between unlock and lock. The lock comes
         // last so the command entry is written while the bank is still open.
         UnlockMemoryBank(FEATURE_MB, node);
-        WriteMemoryBank(FEATURE_MB, REGION, new Byte[] { (Byte)actiLumeGeneralData.Mode }, node);
-        WriteMemoryBank(FEATURE_MB, APPLICATION_MODE, new Byte[] { (Byte)actiLumeGeneralData.CalibratedSetpoint }, node);
+        WriteMemoryBank(FEATURE_MB, REGION, new Byte[] { (Byte)actiLumeGeneralData.Region }, node);
+        WriteMemoryBank(FEATURE_MB, APPLICATION_MODE, new Byte[] { (Byte)actiLumeGeneralData.Mode }, node);
         // Written as two bytes, high byte first. The read side rebuilds it the same way, so 0x0123
         // travels as {0x01, 0x23}.
-        WriteMemoryBank(FEATURE_MB, CALIBRATED_SETPOINT, Conversion.ToBigEndianByteArray((UInt16)actiLumeGeneralData.DaliConfig), node);
+        WriteMemoryBank(FEATURE_MB, CALIBRATED_SETPOINT, Conversion.ToBigEndianByteArray((UInt16)actiLumeGeneralData.CalibratedSetpoint), node);
         WriteMemoryBank(FEATURE_MB, OUTPUT_CONFIGURATION, new Byte[] { outputConfiguration }, node);
         WriteMemoryBank(FEATURE_MB, IR_GROUP_ADDR, new Byte[] { (Byte)actiLumeGeneralData.IrChannel }, node);
-        WriteMemoryBank(FEATURE_MB, OCCUPANCY_SHARING, new Byte[] { (Byte)actiLumeGeneralData.Region }, node);
-        WriteMemoryBank(FEATURE_MB, DALI_PORT_CONFIGURATION, new Byte[] { modeMask }, node);
+        WriteMemoryBank(FEATURE_MB, OCCUPANCY_SHARING, new Byte[] { (Byte)actiLumeGeneralData.OccupancySharing }, node);
+        WriteMemoryBank(FEATURE_MB, DALI_PORT_CONFIGURATION, new Byte[] { daliPortConfiguration }, node);
         // After the fields are written, command 0x6F is sent with argument 0x01 to the controls
         // command bank.
         WriteCommandEntry(CONTROLS_COMMAND_ENTRY_MB, AREA_LIGHTING_CONTROL_SYSTEM_SETTINGS_CMD, new Byte[] { 0x01 }, node, true);
@@ -233,36 +233,36 @@ class ActiLumeGeneralScript : FeatureScript
         switch (message.Addr)
         {
             case REGION:
-                _generalDataReadBuffer.Mode = message.Data[0];
+                _generalDataReadBuffer.Region = message.Data[0];
                 break;
             case APPLICATION_MODE:
-                _generalDataReadBuffer.CalibratedSetpoint = message.Data[0];
+                _generalDataReadBuffer.Mode = message.Data[0];
                 break;
             case CALIBRATED_SETPOINT:
                 // Reassembles the two bytes high byte first, matching the big-endian write.
-                _generalDataReadBuffer.DaliConfig = (message.Data[0] << 8) + message.Data[1];
+                _generalDataReadBuffer.CalibratedSetpoint = (message.Data[0] << 8) + message.Data[1];
                 break;
             case OUTPUT_CONFIGURATION:
                 var outputConfiguration = message.Data[0];
 
-                _generalDataReadBuffer.BurnIn = (outputConfiguration & 0x01) == 0x01;
-                _generalDataReadBuffer.OccupancySharing = (outputConfiguration & ResourceLoader.GetInt(43)) >> 1;
+                _generalDataReadBuffer.SendHvacMessages = (outputConfiguration & 0x01) == 0x01;
+                _generalDataReadBuffer.FadeTime = (outputConfiguration & ResourceLoader.GetInt(43)) >> 1;
 
                 break;
             case IR_GROUP_ADDR:
                 _generalDataReadBuffer.IrChannel = message.Data[0];
                 break;
             case OCCUPANCY_SHARING:
-                _generalDataReadBuffer.Region = message.Data[0];
+                _generalDataReadBuffer.OccupancySharing = message.Data[0];
                 break;
             case DALI_PORT_CONFIGURATION:
-                var mode = message.Data[0];
+                var daliPortConfiguration = message.Data[0];
 
                 // Unpacks the same bit layout that WriteGeneralDataBanks packs: bits 0-1, bit 2
                 // and bit 3.
-                _generalDataReadBuffer.ApplicationMode = mode & 0x03;
-                _generalDataReadBuffer.SendHvacMessages = ((mode & 0x04) >> 2) == 0x01;
-                _generalDataReadBuffer.WalkTest = ((mode & 0x08) >> 3) == 0x01;
+                _generalDataReadBuffer.Configuration = daliPortConfiguration & 0x03;
+                _generalDataReadBuffer.BurnIn = ((daliPortConfiguration & 0x04) >> 2) == 0x01;
+                _generalDataReadBuffer.WalkTest = ((daliPortConfiguration & 0x08) >> 3) == 0x01;
 
                 // This is the only place a row is stored, so the row appears only when this
                 // address's reply arrives.

@@ -8,23 +8,23 @@ namespace FeatureActiLume.Scripts
     /// </summary>
     public class ActiLumeGeneralData
     {
+        internal Int32 Region { get; set; }
+
         internal Int32 Mode { get; set; }
 
         internal Int32 CalibratedSetpoint { get; set; }
 
-        internal Int32 DaliConfig { get; set; }
+        internal Boolean SendHvacMessages { get; set; }
 
-        internal Boolean BurnIn { get; set; }
-
-        internal Int32 OccupancySharing { get; set; }
+        internal Int32 FadeTime { get; set; }
 
         internal Int32 IrChannel { get; set; }
 
-        internal Int32 Region { get; set; }
+        internal Int32 OccupancySharing { get; set; }
 
-        internal Int32 ApplicationMode { get; set; }
+        internal Int32 Configuration { get; set; }
 
-        internal Boolean SendHvacMessages { get; set; }
+        internal Boolean BurnIn { get; set; }
 
         internal Boolean WalkTest { get; set; }
     }
