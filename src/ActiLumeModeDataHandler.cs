@@ -211,7 +211,7 @@ class ActiLumeModeDataHandler : FeatureDataHandlerBase, IFileDataHandler
     {
         ExecuteReadWriteFunction(() => ((ActiLumeModeScript)Script).WriteModeGeneralData(this.GeneralValuesToParameters(), Model.Mode, base.WriteNode), FeatureSet.ActiLumeMode.GeneralValues);
 
-        ExecuteReadWriteFunction(() => ((ActiLumeModeScript)Script).WriteModeBasedLinking(this.GroupValuesToParameters(), Model.Mode, base.WriteNode), FeatureSet.ActiLumeMode.GroupValues);
+        ExecuteReadWriteFunction(() => ((ActiLumeModeScript)Script).WriteModeGroupData(this.GroupValuesToParameters(), Model.Mode, base.WriteNode), FeatureSet.ActiLumeMode.GroupValues);
 
         // Mode-based linking is skipped in reduced mode, in the same way as in the read and reset
         // steps.
@@ -296,14 +296,14 @@ class ActiLumeModeDataHandler : FeatureDataHandlerBase, IFileDataHandler
     {
         ActiLumeModeGeneralData parameters = new ActiLumeModeGeneralData();
 
-        parameters.Intensity = Model.HoldTimer.Value;
-        parameters.StartHour = Model.SmartTimer.Value;
-        parameters.Speed = Model.ProlongTimer.Value;
-        parameters.EndHour = Model.GraceTimer.Value;
-        parameters.IsActive = Model.GraceFading.Value;
-        parameters.Transition = Model.ProlongTimeBackgroundLevel.Value;
-        parameters.Duration = Model.LightStatus.Value;
-        parameters.Priority = Model.RetentionTime.Value;
+        parameters.HoldTimer = Model.HoldTimer.Value;
+        parameters.SmartTimer = Model.SmartTimer.Value;
+        parameters.ProlongTimer = Model.ProlongTimer.Value;
+        parameters.GraceTimer = Model.GraceTimer.Value;
+        parameters.GraceFading = Model.GraceFading.Value;
+        parameters.ProlongTimeBackgroundLevel = Model.ProlongTimeBackgroundLevel.Value;
+        parameters.LightStatus = Model.LightStatus.Value;
+        parameters.RetentionTime = Model.RetentionTime.Value;
         
         return parameters;
     }
@@ -415,12 +415,12 @@ class ActiLumeModeDataHandler : FeatureDataHandlerBase, IFileDataHandler
         foreach(var grp in Model.GroupData.Parameters)
         {
             FeatureActiLume.Scripts.ActiLumeModeGroupData parameters = new FeatureActiLume.Scripts.ActiLumeModeGroupData();
-            parameters.GroupNumber = grp.OccupancyMode.Value;
-            parameters.IsDimmable = grp.DaylightSwitching.Value;
-            parameters.IsLocked = grp.DaylightRegulation.Value;
-            parameters.IsEnabled = grp.DaylightOverride.Value;
-            parameters.DimLevel = grp.DaylightOffset.Value;
-            parameters.IsHidden = grp.ActivateDaylightRegulation.Value;
+            parameters.OccupancyMode = grp.OccupancyMode.Value;
+            parameters.DaylightSwitching = grp.DaylightSwitching.Value;
+            parameters.DaylightRegulation = grp.DaylightRegulation.Value;
+            parameters.DaylightOverride = grp.DaylightOverride.Value;
+            parameters.DaylightOffset = grp.DaylightOffset.Value;
+            parameters.ActivateDaylightRegulation = grp.ActivateDaylightRegulation.Value;
 
             groupValues.Add(parameters);
         }

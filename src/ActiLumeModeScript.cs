@@ -176,25 +176,25 @@ internal class ActiLumeModeScript : FeatureScript
 
         // These fields occupy 3-bit fields on the device, so 0..7 keeps them from overlapping
         // neighbouring bits.
-        FeatureActiLumeUtility.ValidateValueIsWithinRange(StringDecoder.ahw(28488), generalData.Intensity, 0, 7);
+        FeatureActiLumeUtility.ValidateValueIsWithinRange(StringDecoder.ahw(28488), generalData.HoldTimer, 0, 7);
 
-        FeatureActiLumeUtility.ValidateValueIsWithinRange(StringDecoder.ahw(28417), generalData.Transition, 0, 7);
+        FeatureActiLumeUtility.ValidateValueIsWithinRange(StringDecoder.ahw(28417), generalData.ProlongTimeBackgroundLevel, 0, 7);
 
-        // StartHour has only two bits (3 and 4) in the delay byte, hence 0..3.
-        FeatureActiLumeUtility.ValidateValueIsWithinRange(StringDecoder.ahw(28515), generalData.StartHour, 0, 3);
+        // The smart timer has only two bits (3 and 4) in the delay byte, hence 0..3.
+        FeatureActiLumeUtility.ValidateValueIsWithinRange(StringDecoder.ahw(28515), generalData.SmartTimer, 0, 3);
 
         if (_fullFunctionality)
         {
-            FeatureActiLumeUtility.ValidateValueIsWithinRange(StringDecoder.ahw(28438), generalData.EndHour, 0, 7);
+            FeatureActiLumeUtility.ValidateValueIsWithinRange(StringDecoder.ahw(28438), generalData.GraceTimer, 0, 7);
 
-            FeatureActiLumeUtility.ValidateValueIsWithinRange(StringDecoder.ahw(28456), generalData.Priority, 0, 7);
+            FeatureActiLumeUtility.ValidateValueIsWithinRange(StringDecoder.ahw(28456), generalData.RetentionTime, 0, 7);
         }
 
-        // Speed is accepted in 0..6 or as exactly the single value given by the resource. Any
-        // other value throws before anything is queued.
-        if ((generalData.Speed < 0) ||
-            ((generalData.Speed > 6) && (generalData.Speed < ResourceLoader.GetInt(20))) ||
-            (generalData.Speed > ResourceLoader.GetInt(20)))
+        // The prolong timer is accepted in 0..6 or as exactly the single value given by the
+        // resource. Any other value throws before anything is queued.
+        if ((generalData.ProlongTimer < 0) ||
+            ((generalData.ProlongTimer > 6) && (generalData.ProlongTimer < ResourceLoader.GetInt(20))) ||
+            (generalData.ProlongTimer > ResourceLoader.GetInt(20)))
         {
             throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange,
                 StringDecoder.ahw(28542), FeatureGenericStrings.Undefined));
@@ -215,7 +215,7 @@ internal class ActiLumeModeScript : FeatureScript
 
     #region Daylight regulation unsupported workaround
 
-    internal void WriteModeBasedLinking(List<ActiLumeModeGroupData> groupData, int modeNumber, NetworkNode node)
+    internal void WriteModeGroupData(List<ActiLumeModeGroupData> groupData, int modeNumber, NetworkNode node)
     {
         ValidateGroupDataForSetCommand(groupData);
 
@@ -368,7 +368,7 @@ internal class ActiLumeModeScript : FeatureScript
         if (message.Addr == EXTENDED_CONTROL_CONFIGURATION)
         {
             // Bit 3 of the extended control byte is buffered here so that a limited device's write
-            // can send the same bit back instead of the caller's IsHidden value.
+            // can send the same bit back instead of the caller's ActivateDaylightRegulation value.
             _activateDaylightRegulationBuffer = (((message.Data[0] & 0x08) >> 3) == 0x01);
         }
     }
@@ -394,14 +394,14 @@ internal class ActiLumeModeScript : FeatureScript
         var rows = FeatureData[ActiLumeMode.GeneralValues].Rows;
 
         rows.Add(
-            actiLumeModeGeneralData.Intensity,
-            actiLumeModeGeneralData.Speed,
-            actiLumeModeGeneralData.StartHour,
-            actiLumeModeGeneralData.EndHour,
-            actiLumeModeGeneralData.IsActive,
-            actiLumeModeGeneralData.Transition,
-            actiLumeModeGeneralData.Duration,
-            actiLumeModeGeneralData.Priority);
+            actiLumeModeGeneralData.HoldTimer,
+            actiLumeModeGeneralData.ProlongTimer,
+            actiLumeModeGeneralData.SmartTimer,
+            actiLumeModeGeneralData.GraceTimer,
+            actiLumeModeGeneralData.GraceFading,
+            actiLumeModeGeneralData.ProlongTimeBackgroundLevel,
+            actiLumeModeGeneralData.LightStatus,
+            actiLumeModeGeneralData.RetentionTime);
     }
 
     private void RetrieveUpdatedGroupSettings(ActiLumeModeGroupData actiLumeModeGroupData)
@@ -409,12 +409,12 @@ internal class ActiLumeModeScript : FeatureScript
         var rows = FeatureData[ActiLumeMode.GroupValues].Rows;
 
         rows.Add(
-            actiLumeModeGroupData.GroupNumber,
-            actiLumeModeGroupData.IsEnabled,
-            actiLumeModeGroupData.IsDimmable,
-            actiLumeModeGroupData.IsLocked,
-            actiLumeModeGroupData.DimLevel,
-            actiLumeModeGroupData.IsHidden);
+            actiLumeModeGroupData.OccupancyMode,
+            actiLumeModeGroupData.DaylightOverride,
+            actiLumeModeGroupData.DaylightSwitching,
+            actiLumeModeGroupData.DaylightRegulation,
+            actiLumeModeGroupData.DaylightOffset,
+            actiLumeModeGroupData.ActivateDaylightRegulation);
     }
 
     private void RetrieveUpdatedModeBasedLinking(IEnumerable<int> modeBasedLinkingData)
@@ -476,22 +476,22 @@ internal class ActiLumeModeScript : FeatureScript
 
     private void WriteGeneralSettingsToMemoryBank(ActiLumeModeGeneralData generalData, int modeNumber, NetworkNode node)
     {
-        // StartHour (0..3) goes in bits 3 and 4 and Intensity (0..7) in bits 0 to 2. For example,
-        // StartHour 2 and Intensity 5 give 0x15.
-        byte delayTimeSettings = (byte)((generalData.StartHour << 3) | generalData.Intensity);
+        // The smart timer (0..3) goes in bits 3 and 4 and the hold timer (0..7) in bits 0 to 2. For
+        // example, smart timer 2 and hold timer 5 give 0x15.
+        byte delayTimeSettings = (byte)((generalData.SmartTimer << 3) | generalData.HoldTimer);
 
-        // Transition (0..7) goes in bits 1 to 3 and Duration in bit 0. For example, Transition 3
-        // and Duration 1 give 0x07.
-        byte dimLevelSettings = (byte)((generalData.Transition << 1) | generalData.Duration);
+        // The background level (0..7) goes in bits 1 to 3 and the light status in bit 0. For
+        // example, background level 3 and light status 1 give 0x07.
+        byte dimLevelSettings = (byte)((generalData.ProlongTimeBackgroundLevel << 1) | generalData.LightStatus);
 
         byte graceSettings = 0;
 
         if (_fullFunctionality)
         {
-            byte activeBit = (byte)(generalData.IsActive ? 1 : 0);
-            // The active flag goes in bit 3 and EndHour (0..7) in bits 0 to 2. For example, active
-            // with EndHour 4 gives 0x0C.
-            graceSettings = (byte)((activeBit << 3) | generalData.EndHour);
+            byte graceFadingBit = (byte)(generalData.GraceFading ? 1 : 0);
+            // The grace fading flag goes in bit 3 and the grace timer (0..7) in bits 0 to 2. For
+            // example, grace fading with grace timer 4 gives 0x0C.
+            graceSettings = (byte)((graceFadingBit << 3) | generalData.GraceTimer);
         }
 
         // The bank is unlocked before the bytes are written. The command entry is sent while the
@@ -502,10 +502,10 @@ internal class ActiLumeModeScript : FeatureScript
             new[] { delayTimeSettings }, node);
 
         WriteMemoryBank(APPLICATION_MODE_SETTINGS_MB, PROLONG_TIME,
-            new[] { (byte)generalData.Speed }, node);
+            new[] { (byte)generalData.ProlongTimer }, node);
 
-        // Limited devices skip the grace and manual override bytes, which is why EndHour and
-        // Priority are validated only with full functionality.
+        // Limited devices skip the grace and manual override bytes, which is why the grace timer
+        // and the retention time are validated only with full functionality.
         if (_fullFunctionality)
         {
             WriteMemoryBank(APPLICATION_MODE_SETTINGS_MB, GRACE,
@@ -518,7 +518,7 @@ internal class ActiLumeModeScript : FeatureScript
         if (_fullFunctionality)
         {
             WriteMemoryBank(APPLICATION_MODE_SETTINGS_MB, MAN_OVERRIDE_BEHAVIOUR,
-                new[] { (byte)generalData.Priority }, node);
+                new[] { (byte)generalData.RetentionTime }, node);
         }
 
         byte[] parameters = new byte[2];
@@ -536,38 +536,38 @@ internal class ActiLumeModeScript : FeatureScript
     private void WriteActiLumeModeGroupSettingsToMemoryBank(ActiLumeModeGroupData groupData, int group, int modeNumber,
         NetworkNode node)
     {
-        byte dimLevel = 0;
+        byte daylightOffset = 0;
 
-        // Channel 1 always gets a zero dim level, because its dim level is not validated and must
-        // not be written. Higher channels put the 3-bit dim level in bits 2 to 4. For example, dim
-        // level 5 gives 0x14.
+        // Channel 1 always gets a zero daylight offset, because its offset is not validated and
+        // must not be written. Higher channels put the 3-bit offset in bits 2 to 4. For example,
+        // offset 5 gives 0x14.
         if (group > 1)
         {
-            dimLevel = (byte)(groupData.DimLevel << 2);
+            daylightOffset = (byte)(groupData.DaylightOffset << 2);
         }
 
-        // The occupancy mode sits in bits 0 and 1, which is why the group number is validated to
-        // 0..2. Group 2 with dim level 5 gives 0x16.
-        byte occupancyModeAndDimLevel = (byte)(groupData.GroupNumber | dimLevel);
+        // The occupancy mode sits in bits 0 and 1, which is why it is validated to 0..2.
+        // Occupancy mode 2 with offset 5 gives 0x16.
+        byte occupancyModeAndDaylightOffset = (byte)(groupData.OccupancyMode | daylightOffset);
 
-        byte enabledBit = (byte)(groupData.IsEnabled ? 1 : 0);
-        byte dimmableBit = (byte)((groupData.IsDimmable ? 1 : 0) << 1);
-        byte lockedBit = (byte)((groupData.IsLocked ? 1 : 0) << 2);
-        // Bit 3 has two meanings. With full functionality it carries IsHidden. Otherwise it is
-        // copied from the value just read back from the device, so a write on a limited device
-        // never changes that bit.
-        byte hiddenBit = _fullFunctionality
-            ? (byte)((groupData.IsHidden ? 1 : 0) << 3)
+        byte daylightOverrideBit = (byte)(groupData.DaylightOverride ? 1 : 0);
+        byte daylightSwitchingBit = (byte)((groupData.DaylightSwitching ? 1 : 0) << 1);
+        byte daylightRegulationBit = (byte)((groupData.DaylightRegulation ? 1 : 0) << 2);
+        // Bit 3 has two meanings. With full functionality it carries ActivateDaylightRegulation.
+        // Otherwise it is copied from the value just read back from the device, so a write on a
+        // limited device never changes that bit.
+        byte activateDaylightRegulationBit = _fullFunctionality
+            ? (byte)((groupData.ActivateDaylightRegulation ? 1 : 0) << 3)
             : (byte)((_activateDaylightRegulationBuffer ? 1 : 0) << 3);
 
-        // Bits 0 to 3 are enabled, dimmable, locked and bit 3. For example, enabled and locked
-        // with bit 3 clear gives 0x05.
-        byte functionSettings = (byte)(enabledBit | dimmableBit | lockedBit | hiddenBit);
+        // Bits 0 to 3 are daylight override, switching, regulation and bit 3. For example, override
+        // and regulation with bit 3 clear give 0x05.
+        byte functionSettings = (byte)(daylightOverrideBit | daylightSwitchingBit | daylightRegulationBit | activateDaylightRegulationBit);
 
         UnlockMemoryBank(APPLICATION_MODE_CHANNEL_SETTINGS_MB, node);
 
         WriteMemoryBank(APPLICATION_MODE_CHANNEL_SETTINGS_MB, BASIC_CONTROL_CONFIGURATION,
-            new[] { occupancyModeAndDimLevel }, node);
+            new[] { occupancyModeAndDaylightOffset }, node);
         WriteMemoryBank(APPLICATION_MODE_CHANNEL_SETTINGS_MB, EXTENDED_CONTROL_CONFIGURATION,
             new[] { functionSettings }, node);
 
@@ -638,27 +638,28 @@ internal class ActiLumeModeScript : FeatureScript
         {
             case DELAY_TIME:
                 byte delayTime = message.Data[0];
-                _generalDataReadBuffer.Intensity = delayTime & 0x07;
-                // StartHour is read back from bits 3 and up and shifted down by 3, the inverse of
-                // the packing used on write.
-                _generalDataReadBuffer.StartHour = (delayTime & ResourceLoader.GetInt(34)) >> 3;
+                _generalDataReadBuffer.HoldTimer = delayTime & 0x07;
+                // The smart timer is read back from bits 3 and up and shifted down by 3, the
+                // inverse of the packing used on write.
+                _generalDataReadBuffer.SmartTimer = (delayTime & ResourceLoader.GetInt(34)) >> 3;
                 break;
             case PROLONG_TIME:
-                _generalDataReadBuffer.Speed = message.Data[0];
+                _generalDataReadBuffer.ProlongTimer = message.Data[0];
                 break;
             case GRACE:
                 byte grace = message.Data[0];
-                _generalDataReadBuffer.EndHour = grace & 0x07;
-                _generalDataReadBuffer.IsActive = (((grace & 0x08) >> 3) == 0x01);
+                _generalDataReadBuffer.GraceTimer = grace & 0x07;
+                _generalDataReadBuffer.GraceFading = (((grace & 0x08) >> 3) == 0x01);
                 break;
             case DIM_LEVEL:
                 byte dimLevel = message.Data[0];
-                _generalDataReadBuffer.Duration = dimLevel & 0x01;
-                // The mask 0x0E and the shift by 1 undo the Transition packing. Duration is bit 0.
-                _generalDataReadBuffer.Transition = ((dimLevel & 0x0E) >> 1);
+                _generalDataReadBuffer.LightStatus = dimLevel & 0x01;
+                // The mask 0x0E and the shift by 1 undo the background level packing. The light
+                // status is bit 0.
+                _generalDataReadBuffer.ProlongTimeBackgroundLevel = ((dimLevel & 0x0E) >> 1);
                 break;
             case MAN_OVERRIDE_BEHAVIOUR:
-                _generalDataReadBuffer.Priority = message.Data[0];
+                _generalDataReadBuffer.RetentionTime = message.Data[0];
                 // The manual override byte is the last of the five reads queued, so a row is added
                 // only when it arrives. If that read never completes, no row is added for the
                 // mode.
@@ -675,17 +676,18 @@ internal class ActiLumeModeScript : FeatureScript
         {
             case BASIC_CONTROL_CONFIGURATION:
                 byte occupancy = message.Data[0];
-                _groupDataReadBuffer.GroupNumber = occupancy & 0x03;
-                // The dim level is shifted down by 2, the inverse of the shift by 2 used on write.
-                _groupDataReadBuffer.DimLevel = ((occupancy & ResourceLoader.GetInt(58)) >> 2);
+                _groupDataReadBuffer.OccupancyMode = occupancy & 0x03;
+                // The daylight offset is shifted down by 2, the inverse of the shift by 2 used on
+                // write.
+                _groupDataReadBuffer.DaylightOffset = ((occupancy & ResourceLoader.GetInt(58)) >> 2);
                 break;
             case EXTENDED_CONTROL_CONFIGURATION:
                 byte functionalitySettings = message.Data[0];
 
-                _groupDataReadBuffer.IsEnabled = ((functionalitySettings & 0x01) == 0x01);
-                _groupDataReadBuffer.IsDimmable = (((functionalitySettings & 0x02) >> 1) == 0x01);
-                _groupDataReadBuffer.IsLocked = (((functionalitySettings & 0x04) >> 2) == 0x01);
-                _groupDataReadBuffer.IsHidden = (((functionalitySettings & 0x08) >> 3) == 0x01);
+                _groupDataReadBuffer.DaylightOverride = ((functionalitySettings & 0x01) == 0x01);
+                _groupDataReadBuffer.DaylightSwitching = (((functionalitySettings & 0x02) >> 1) == 0x01);
+                _groupDataReadBuffer.DaylightRegulation = (((functionalitySettings & 0x04) >> 2) == 0x01);
+                _groupDataReadBuffer.ActivateDaylightRegulation = (((functionalitySettings & 0x08) >> 3) == 0x01);
 
                 // Each channel produces one row, and only when its extended byte arrives. The
                 // basic byte must be read first, because the buffer is replaced here for the next
@@ -791,18 +793,18 @@ internal class ActiLumeModeScript : FeatureScript
 
         for (int i = 0; i < NUMBER_OF_CHANNELS; i++)
         {
-            int group = groupData[i].GroupNumber;
+            int occupancyMode = groupData[i].OccupancyMode;
 
             // The occupancy mode is limited to 0..2 because only two bits hold it in the basic
             // control byte.
-            if ((group < 0) || (group > 2))
+            if ((occupancyMode < 0) || (occupancyMode > 2))
             {
                 throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange,
                     StringDecoder.ahw(28667), FeatureGenericStrings.Undefined));
             }
 
-            // The first channel carries no dim level
-            if ((i > 0) && ((groupData[i].DimLevel < 0) || (groupData[i].DimLevel > 7)))
+            // The first channel carries no daylight offset
+            if ((i > 0) && ((groupData[i].DaylightOffset < 0) || (groupData[i].DaylightOffset > 7)))
             {
                 throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange,
                     StringDecoder.ahw(28653), StringDecoder.ahw(25956)));

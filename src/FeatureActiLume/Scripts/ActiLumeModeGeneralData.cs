@@ -10,18 +10,18 @@ namespace FeatureActiLume.Scripts
         //understand the ActiLume manual mode memory bank layout
         #region Properties
 
-        internal int Intensity { get; set; }
+        internal int HoldTimer { get; set; }
         /// <summary>
-        /// Speed, the hour window, IsActive, Transition, Duration and Priority carry no range or
-        /// unit checks here, so any int can be set.
+        /// The timers, GraceFading, the background level, the light status and the retention time
+        /// carry no range or unit checks here, so any int can be set.
         /// </summary>
-        internal int Speed { get; set; }
-        internal int StartHour { get; set; }
-        internal int EndHour { get; set; }
-        internal bool IsActive { get; set; }
-        internal int Transition { get; set; }
-        internal int Duration { get; set; }
-        internal int Priority { get; set; }
+        internal int ProlongTimer { get; set; }
+        internal int SmartTimer { get; set; }
+        internal int GraceTimer { get; set; }
+        internal bool GraceFading { get; set; }
+        internal int ProlongTimeBackgroundLevel { get; set; }
+        internal int LightStatus { get; set; }
+        internal int RetentionTime { get; set; }
 
         #endregion
     }

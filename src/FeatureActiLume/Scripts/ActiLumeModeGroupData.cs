@@ -10,21 +10,21 @@ namespace FeatureActiLume.Scripts
         //understand the ActiLume lighting mode memory bank
         //layout
         #region Properties
-        internal int GroupNumber { get; set; }
+        internal int OccupancyMode { get; set; }
         /// <summary>
-        /// IsEnabled, IsDimmable, IsLocked and IsHidden are independent flags; nothing here stops
-        /// them being set in any combination.
+        /// The four daylight flags are independent; nothing here stops them being set in any
+        /// combination.
         /// </summary>
-        internal bool IsEnabled { get; set; }
-        internal bool IsDimmable { get; set; }
-        internal bool IsLocked { get; set; }
+        internal bool DaylightOverride { get; set; }
+        internal bool DaylightSwitching { get; set; }
+        internal bool DaylightRegulation { get; set; }
 
         /// <summary>
-        /// DimLevel has no bounds check here, so any int is accepted.
+        /// DaylightOffset has no bounds check here, so any int is accepted.
         /// </summary>
-        internal int DimLevel { get; set; }
+        internal int DaylightOffset { get; set; }
 
-        internal bool IsHidden { get; set; }
+        internal bool ActivateDaylightRegulation { get; set; }
 
         #endregion
     }
