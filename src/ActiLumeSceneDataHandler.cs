@@ -153,9 +153,9 @@ class ActiLumeSceneDataHandler : FeatureDataHandlerBase, IFileDataHandler
         {
             ActiLumeSceneData addGroupData = new ActiLumeSceneData()
             {
-                Channel = groupData.DimLevel.Value,
-                IsEnabled = groupData.EnableDaylight.Value,
-                IsOverridden = groupData.OverrideDaylight.Value,
+                DimLevel = groupData.DimLevel.Value,
+                EnableDaylight = groupData.EnableDaylight.Value,
+                OverrideDaylight = groupData.OverrideDaylight.Value,
             };
 
             result.Add(addGroupData);

@@ -35,7 +35,7 @@ internal class ActiLumeSceneFeature : FeatureScript
     #endregion
     #region Creators
     /// <summary>
-    /// The Values table columns are added in the same order that ActiLumeSceneParseAll fills its
+    /// The Values table columns are added in the same order that AddSceneDataRow fills its
     /// row array.
     /// </summary>
     internal ActiLumeSceneFeature(ICommunicationManager commManager, bool fullFunctionality)
@@ -75,10 +75,10 @@ internal class ActiLumeSceneFeature : FeatureScript
         {
             // Copy to a per-iteration local so each lambda captures its own channel rather than
             // the shared loop variable.
-            int channelFix = channel + ResourceLoader.GetInt(2);
+            int channelNumber = channel + ResourceLoader.GetInt(2);
             // The command entry selects the channel and scene before the bank is read, so the two
             // actions must stay in this order.
-            actionQueue.Add(() => { this.ControlsCommandEntryReadSceneData(channelFix, sceneNumber, node); });
+            actionQueue.Add(() => { this.ControlsCommandEntryReadSceneData(channelNumber, sceneNumber, node); });
 
             actionQueue.Add(() => { this.ActiLumeSceneReadAll(node); });
         }
@@ -99,7 +99,7 @@ internal class ActiLumeSceneFeature : FeatureScript
         if (sceneData.Count != ResourceLoader.GetInt(7)) { throw new ArgumentException(string.Format(Strings.ResourceText38, ResourceLoader.GetInt(7))); }
         // Every entry is checked before anything is queued, so one bad entry queues no writes at
         // all.
-        if (sceneData.Any(d => (d.Channel >= ResourceLoader.GetInt(0)) ? (d.Channel > ResourceLoader.GetInt(21)) : (ResourceLoader.GetInt(2) != 0))) { throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, nameof(sceneData), $"0 -> 20480")); }
+        if (sceneData.Any(d => (d.DimLevel >= ResourceLoader.GetInt(0)) ? (d.DimLevel > ResourceLoader.GetInt(21)) : (ResourceLoader.GetInt(2) != 0))) { throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, nameof(sceneData), $"0 -> 20480")); }
         string datatableName = Utility.FeatureSet.ActiLumeScene.Values;
         List<Action> actionQueue = new List<Action>();
 
@@ -107,12 +107,12 @@ internal class ActiLumeSceneFeature : FeatureScript
         // read.
         base.FeatureData[datatableName].Clear();
         // The loop bound depends on _fullFunctionality, and entries beyond it are not written.
-        int noShiftBit = _fullFunctionality ? (ResourceLoader.GetInt(7)) : (ResourceLoader.GetInt(8));
-        for (int channelLoopIncrement = ResourceLoader.GetInt(0); channelLoopIncrement < noShiftBit; channelLoopIncrement += ResourceLoader.GetInt(2))
+        int channelCount = _fullFunctionality ? (ResourceLoader.GetInt(7)) : (ResourceLoader.GetInt(8));
+        for (int channelIndex = ResourceLoader.GetInt(0); channelIndex < channelCount; channelIndex += ResourceLoader.GetInt(2))
         {
-            int channel = channelLoopIncrement + ResourceLoader.GetInt(2);
+            int channel = channelIndex + ResourceLoader.GetInt(2);
             // Captured per iteration for the same closure reason as channel.
-            var thisSceneData = sceneData[channelLoopIncrement];
+            var thisSceneData = sceneData[channelIndex];
             actionQueue.Add(() => { this.ControlsCommandEntryReadSceneData(channel, sceneNumber, node); });
             actionQueue.Add(() => { this.ActiLumeSceneWriteAll(thisSceneData, channel, sceneNumber, node); });
         }
@@ -138,16 +138,16 @@ internal class ActiLumeSceneFeature : FeatureScript
     /// This function adds the parsed scene data to the scene table
     /// </summary>
     /// <param name="actiLumeSceneData">The parsed scene data</param>
-    private void ActiLumeSceneParseAll(ActiLumeSceneData actiLumeSceneData)
+    private void AddSceneDataRow(ActiLumeSceneData actiLumeSceneData)
     {
         //Add data element to the local DataTable
         System.Data.DataRowCollection rowCollection = this.FeatureData[Utility.FeatureSet.ActiLumeScene.Values].Rows;
         // The array size must match the table's column count, and its order must match the
         // columns: level, enable, override.
         object[] rowValues = new object[ResourceLoader.GetInt(5)];
-        rowValues[ResourceLoader.GetInt(0)] = actiLumeSceneData.Channel;
-        rowValues[ResourceLoader.GetInt(2)] = actiLumeSceneData.IsEnabled;
-        rowValues[ResourceLoader.GetInt(4)] = actiLumeSceneData.IsOverridden;
+        rowValues[ResourceLoader.GetInt(0)] = actiLumeSceneData.DimLevel;
+        rowValues[ResourceLoader.GetInt(2)] = actiLumeSceneData.EnableDaylight;
+        rowValues[ResourceLoader.GetInt(4)] = actiLumeSceneData.OverrideDaylight;
         rowCollection.Add(rowValues);
     }
 
@@ -167,12 +167,12 @@ internal class ActiLumeSceneFeature : FeatureScript
     /// </summary>
     private void ActiLumeSceneWriteAll(ActiLumeSceneData actiLumeSceneData, int group, int sceneNumber, NetworkNode node)
     {
-        byte enableDaylight = (byte)(actiLumeSceneData.IsEnabled ? (ResourceLoader.GetInt(2)) : (ResourceLoader.GetInt(0)));
+        byte enableDaylight = (byte)(actiLumeSceneData.EnableDaylight ? (ResourceLoader.GetInt(2)) : (ResourceLoader.GetInt(0)));
         // The level is shifted left so it sits above the enable bit. The byte cast drops any bits
         // shifted past eight.
-        byte level = (byte)(actiLumeSceneData.Channel << ResourceLoader.GetInt(2));
+        byte level = (byte)(actiLumeSceneData.DimLevel << ResourceLoader.GetInt(2));
         byte levelSettings = (byte)(enableDaylight | level);
-        byte overrideDaylight = (byte)(actiLumeSceneData.IsOverridden ? (ResourceLoader.GetInt(2)) : (ResourceLoader.GetInt(0)));
+        byte overrideDaylight = (byte)(actiLumeSceneData.OverrideDaylight ? (ResourceLoader.GetInt(2)) : (ResourceLoader.GetInt(0)));
 
 
         // The bank is unlocked before writing and locked again at the end, so the writes happen
@@ -206,16 +206,16 @@ internal class ActiLumeSceneFeature : FeatureScript
             byte data = message.Data[ResourceLoader.GetInt(0)];
             // This reverses the packing in ActiLumeSceneWriteAll: mask off the enable bit, then
             // shift the level back down.
-            _valuesReadBuffer.Channel = (data & ResourceLoader.GetInt(63)) >> ResourceLoader.GetInt(2);
-            _valuesReadBuffer.IsEnabled = (data & ResourceLoader.GetInt(2)) == ResourceLoader.GetInt(2);
+            _valuesReadBuffer.DimLevel = (data & ResourceLoader.GetInt(63)) >> ResourceLoader.GetInt(2);
+            _valuesReadBuffer.EnableDaylight = (data & ResourceLoader.GetInt(2)) == ResourceLoader.GetInt(2);
         }
         else if (address == ResourceLoader.GetInt(7))
         {
             byte data = message.Data[ResourceLoader.GetInt(0)];
-            _valuesReadBuffer.IsOverridden = (data & ResourceLoader.GetInt(2)) == ResourceLoader.GetInt(2);
+            _valuesReadBuffer.OverrideDaylight = (data & ResourceLoader.GetInt(2)) == ResourceLoader.GetInt(2);
             // A row is added only when the override byte arrives, so a level read with no override
             // read that follows adds nothing.
-            ActiLumeSceneParseAll(_valuesReadBuffer);
+            AddSceneDataRow(_valuesReadBuffer);
             _valuesReadBuffer = new ActiLumeSceneData();
         }
     }

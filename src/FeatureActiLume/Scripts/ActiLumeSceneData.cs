@@ -7,14 +7,14 @@ namespace FeatureActiLume.Scripts
     {
         #region Properties
         /// <summary>
-        /// Channel carries the level value read from or written to the light, not a channel index.
+        /// The level value read from or written to the light.
         /// </summary>
-        internal int Channel { get; set; }
+        internal int DimLevel { get; set; }
         /// <summary>
-        /// IsEnabled and IsOverridden are stored as separate flag bits on the device.
+        /// EnableDaylight and OverrideDaylight are stored as separate flag bits on the device.
         /// </summary>
-        internal bool IsEnabled { get; set; }
-        internal bool IsOverridden { get; set; }
+        internal bool EnableDaylight { get; set; }
+        internal bool OverrideDaylight { get; set; }
         #endregion
     }
 }
