@@ -161,17 +161,17 @@ internal class ActiLumeWiredScript : FeatureScript
             throw new ArgumentNullException(nameof(actiLumeWiredGeneralData));
         // Each check rejects an out-of-range value before anything is queued. A bad argument then
         // never leaves the bank unlocked with only some bytes written.
-        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(actiLumeWiredGeneralData.Intensity), actiLumeWiredGeneralData.Intensity, 0, 2);
-        // The upper bound for Speed comes from resources. The value is later cast to a byte, which
-        // keeps only the low 8 bits, so any bound above 255 would let a value through that is
-        // written truncated.
-        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(actiLumeWiredGeneralData.Speed), actiLumeWiredGeneralData.Speed, 1, ResourceLoader.GetInt(33));
-        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(actiLumeWiredGeneralData.Delay), actiLumeWiredGeneralData.Delay, 0, 7);
-        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(actiLumeWiredGeneralData.Duration), actiLumeWiredGeneralData.Duration, 0, 1);
-        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(actiLumeWiredGeneralData.Threshold), actiLumeWiredGeneralData.Threshold, 0, 2);
-        // Priority accepts exactly 0 or 2. The value 1 fails even though it lies between them.
-        if (actiLumeWiredGeneralData.Priority != 0 && actiLumeWiredGeneralData.Priority != 2)
-            throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, nameof(actiLumeWiredGeneralData.Priority), "UserSetpoint"));
+        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(actiLumeWiredGeneralData.Configuration), actiLumeWiredGeneralData.Configuration, 0, 2);
+        // The upper bound for the mode comes from resources. The value is later cast to a byte,
+        // which keeps only the low 8 bits, so any bound above 255 would let a value through that
+        // is written truncated.
+        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(actiLumeWiredGeneralData.Mode), actiLumeWiredGeneralData.Mode, 1, ResourceLoader.GetInt(33));
+        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(actiLumeWiredGeneralData.IrChannel), actiLumeWiredGeneralData.IrChannel, 0, 7);
+        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(actiLumeWiredGeneralData.Region), actiLumeWiredGeneralData.Region, 0, 1);
+        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(actiLumeWiredGeneralData.OccupancySharing), actiLumeWiredGeneralData.OccupancySharing, 0, 2);
+        // The sensitivity accepts exactly 0 or 2. The value 1 fails though it lies between them.
+        if (actiLumeWiredGeneralData.PresenceSensorSensitivity != 0 && actiLumeWiredGeneralData.PresenceSensorSensitivity != 2)
+            throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, nameof(actiLumeWiredGeneralData.PresenceSensorSensitivity), "UserSetpoint"));
         // Rows shown before a write no longer match the device once it completes, so the table is
         // cleared until the next read.
         FeatureData[FeatureSet.ActiLumeWiredGeneral.Values].Clear();
@@ -191,16 +191,16 @@ internal class ActiLumeWiredScript : FeatureScript
     {
         if (nightModeData == null)
             throw new ArgumentNullException(nameof(nightModeData));
-        // StartHour must lie in 1 to 8 inclusive. Zero is rejected.
-        if (nightModeData.StartHour < 1 || nightModeData.StartHour > 8)
-            throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, nameof(nightModeData.StartHour), ActiLumeWiredSensorStrings.ActiLumeWiredNightModeHoldTimeError));
-        // EndHour accepts 0 to 6, plus one extra value taken from resources that lies outside that
-        // range.
-        if ((nightModeData.EndHour < 0 || nightModeData.EndHour > 6) && nightModeData.EndHour != ResourceLoader.GetInt(20))
-            throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, nameof(nightModeData.EndHour), ActiLumeWiredSensorStrings.ActiLumeWiredNightModeProlongTimeError));
-        // StartMinute must lie in 0 to 7 inclusive.
-        if (nightModeData.StartMinute < 0 || nightModeData.StartMinute > 7)
-            throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, nameof(nightModeData.StartMinute), ActiLumeWiredSensorStrings.ActiLumeWiredNightModeBackgroundLevel1Error));
+        // The hold time must lie in 1 to 8 inclusive. Zero is rejected.
+        if (nightModeData.HoldTime < 1 || nightModeData.HoldTime > 8)
+            throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, nameof(nightModeData.HoldTime), ActiLumeWiredSensorStrings.ActiLumeWiredNightModeHoldTimeError));
+        // The prolong time accepts 0 to 6, plus one extra value taken from resources that lies
+        // outside that range.
+        if ((nightModeData.ProlongTime < 0 || nightModeData.ProlongTime > 6) && nightModeData.ProlongTime != ResourceLoader.GetInt(20))
+            throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, nameof(nightModeData.ProlongTime), ActiLumeWiredSensorStrings.ActiLumeWiredNightModeProlongTimeError));
+        // The background level must lie in 0 to 7 inclusive.
+        if (nightModeData.BackgroundLevel < 0 || nightModeData.BackgroundLevel > 7)
+            throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, nameof(nightModeData.BackgroundLevel), ActiLumeWiredSensorStrings.ActiLumeWiredNightModeBackgroundLevel1Error));
         FeatureData[FeatureSet.ActiLumeWiredGeneral.NightModeValues].Clear();
         QueueAction(() => WriteNightModeBanks(nightModeData, node), FeatureSet.ActiLumeWiredGeneral.NightModeValues,
           ReadWriteStatus.Write, node);
@@ -222,10 +222,12 @@ internal class ActiLumeWiredScript : FeatureScript
         var rows = FeatureData[FeatureSet.ActiLumeWiredGeneral.Values].Rows;
         // DataRowCollection.Add assigns values by position, so this argument order must follow the
         // column order set in the constructor, not the column names.
-        rows.Add(actiLumeWiredGeneralData.Intensity, actiLumeWiredGeneralData.Speed, actiLumeWiredGeneralData.Delay,
-          actiLumeWiredGeneralData.Duration, actiLumeWiredGeneralData.Threshold, actiLumeWiredGeneralData.IsEnabled,
-          actiLumeWiredGeneralData.IsPaused, actiLumeWiredGeneralData.Priority, actiLumeWiredGeneralData.Interval,
-          actiLumeWiredGeneralData.IsLooping, actiLumeWiredGeneralData.IsMuted);
+        rows.Add(actiLumeWiredGeneralData.Configuration, actiLumeWiredGeneralData.Mode,
+          actiLumeWiredGeneralData.IrChannel, actiLumeWiredGeneralData.Region,
+          actiLumeWiredGeneralData.OccupancySharing, actiLumeWiredGeneralData.LocalDaylightSensing,
+          actiLumeWiredGeneralData.LocalPresenceSensing, actiLumeWiredGeneralData.PresenceSensorSensitivity,
+          actiLumeWiredGeneralData.CalibratedSetpoint, actiLumeWiredGeneralData.SendHvacMessages,
+          actiLumeWiredGeneralData.DaliOccupancyReporting);
     }
 
     /// <summary>
@@ -241,7 +243,7 @@ internal class ActiLumeWiredScript : FeatureScript
     {
         var rows = FeatureData[FeatureSet.ActiLumeWiredGeneral.NightModeValues].Rows;
         // Values go in by position, in the column order hold time, background level, prolong time.
-        rows.Add(nightModeData.StartHour, nightModeData.StartMinute, nightModeData.EndHour);
+        rows.Add(nightModeData.HoldTime, nightModeData.BackgroundLevel, nightModeData.ProlongTime);
     }
     #endregion
 
@@ -314,29 +316,29 @@ internal class ActiLumeWiredScript : FeatureScript
 
         // Write configuration data
         WriteMemoryBank(FEATURE_MB, REGION,
-            new[] { (byte)actiLumeWiredGeneralData.Duration }, node);
+            new[] { (byte)actiLumeWiredGeneralData.Region }, node);
         // Each setting is cast to a single byte and written to its own address in the unlocked
         // bank. Values were range-checked in QueueGeneralWrite before queuing.
         WriteMemoryBank(FEATURE_MB, APPLICATION_MODE,
-            new[] { (byte)actiLumeWiredGeneralData.Speed }, node);
+            new[] { (byte)actiLumeWiredGeneralData.Mode }, node);
         WriteMemoryBank(FEATURE_MB, IR_GROUP_ADDR,
-            new[] { (byte)actiLumeWiredGeneralData.Delay }, node);
+            new[] { (byte)actiLumeWiredGeneralData.IrChannel }, node);
         WriteMemoryBank(FEATURE_MB, OCCUPANCY_SHARING,
-            new[] { (byte)actiLumeWiredGeneralData.Threshold }, node);
+            new[] { (byte)actiLumeWiredGeneralData.OccupancySharing }, node);
         WriteMemoryBank(FEATURE_MB, CONFIGURATION,
-            new[] { (byte)actiLumeWiredGeneralData.Intensity }, node);
+            new[] { (byte)actiLumeWiredGeneralData.Configuration }, node);
         WriteMemoryBank(FEATURE_MB, PRESENCE_SENSOR_SENSITIVITY,
-            new[] { (byte)actiLumeWiredGeneralData.Priority }, node);
+            new[] { (byte)actiLumeWiredGeneralData.PresenceSensorSensitivity }, node);
         // Booleans are stored as 1 for true and 0 for false, which is the same encoding
         // HandleGeneralMessage reads back.
         WriteMemoryBank(FEATURE_MB, LOCAL_DAYLIGHT_SENSING,
-            new[] { (byte)(actiLumeWiredGeneralData.IsEnabled ? (byte)1 : (byte)0) }, node);
+            new[] { (byte)(actiLumeWiredGeneralData.LocalDaylightSensing ? (byte)1 : (byte)0) }, node);
         WriteMemoryBank(FEATURE_MB, LOCAL_PRESENCE_SENSING,
-            new[] { (byte)(actiLumeWiredGeneralData.IsPaused ? (byte)1 : (byte)0) }, node);
+            new[] { (byte)(actiLumeWiredGeneralData.LocalPresenceSensing ? (byte)1 : (byte)0) }, node);
         WriteMemoryBank(FEATURE_MB, OUTPUT_CONFIGURATION,
-            new[] { (byte)(actiLumeWiredGeneralData.IsLooping ? (byte)1 : (byte)0) }, node);
+            new[] { (byte)(actiLumeWiredGeneralData.SendHvacMessages ? (byte)1 : (byte)0) }, node);
         WriteMemoryBank(FEATURE_MB, DALI_OCCUPANCY_REPORTING,
-            new[] { (byte)(actiLumeWiredGeneralData.IsMuted ? (byte)1 : (byte)0) }, node);
+            new[] { (byte)(actiLumeWiredGeneralData.DaliOccupancyReporting ? (byte)1 : (byte)0) }, node);
 
         // Write an action command to the controls command table
         WriteCommandEntry(CONTROLS_COMMAND_ENTRY_MB, (byte)ResourceLoader.GetInt(50),
@@ -362,11 +364,11 @@ internal class ActiLumeWiredScript : FeatureScript
         // Unlock memory bank
         UnlockMemoryBank(NIGHT_MODE_MB, node);
         WriteMemoryBank(NIGHT_MODE_MB, NIGHT_MODE_HOLD_TIME,
-            new[] { (byte)nightModeData.StartHour }, node);
+            new[] { (byte)nightModeData.HoldTime }, node);
         WriteMemoryBank(NIGHT_MODE_MB, NIGHT_MODE_PROLONG_TIME,
-            new[] { (byte)nightModeData.EndHour }, node);
+            new[] { (byte)nightModeData.ProlongTime }, node);
         WriteMemoryBank(NIGHT_MODE_MB, NIGHT_MODE_BACKGROUND_LEVEL,
-            new[] { (byte)nightModeData.StartMinute }, node);
+            new[] { (byte)nightModeData.BackgroundLevel }, node);
         // The command entry follows the byte writes and comes before the lock, so the device
         // receives it after all new night-mode values are in place.
         WriteCommandEntry(CONTROLS_COMMAND_ENTRY_MB, (byte)ResourceLoader.GetInt(32),
@@ -394,41 +396,41 @@ internal class ActiLumeWiredScript : FeatureScript
             default:
                 break;
             case REGION:
-                _generalDataReadBuffer.Duration = message.Data[0];
+                _generalDataReadBuffer.Region = message.Data[0];
                 break;
             case APPLICATION_MODE:
-                _generalDataReadBuffer.Speed = message.Data[0];
+                _generalDataReadBuffer.Mode = message.Data[0];
                 break;
             case CALIBRATED_SETPOINT:
                 // Builds a big-endian 16-bit value from the first two data bytes. For example,
                 // 0x01 and 0x2C give 256 + 44 = 300.
-                _generalDataReadBuffer.Interval = (message.Data[0] << 8) + message.Data[1];
+                _generalDataReadBuffer.CalibratedSetpoint = (message.Data[0] << 8) + message.Data[1];
                 break;
             case IR_GROUP_ADDR:
-                _generalDataReadBuffer.Delay = message.Data[0];
+                _generalDataReadBuffer.IrChannel = message.Data[0];
                 break;
             case OCCUPANCY_SHARING:
-                _generalDataReadBuffer.Threshold = message.Data[0];
+                _generalDataReadBuffer.OccupancySharing = message.Data[0];
                 break;
             case CONFIGURATION:
-                _generalDataReadBuffer.Intensity = message.Data[0];
+                _generalDataReadBuffer.Configuration = message.Data[0];
                 break;
             case PRESENCE_SENSOR_SENSITIVITY:
-                _generalDataReadBuffer.Priority = message.Data[0];
+                _generalDataReadBuffer.PresenceSensorSensitivity = message.Data[0];
                 break;
             case LOCAL_DAYLIGHT_SENSING:
                 // Only the value 1 reads as true. Any other byte, including 2 or 0xFF, reads as
                 // false, matching the 1/0 encoding used when writing.
-                _generalDataReadBuffer.IsEnabled = message.Data[0] == 1;
+                _generalDataReadBuffer.LocalDaylightSensing = message.Data[0] == 1;
                 break;
             case LOCAL_PRESENCE_SENSING:
-                _generalDataReadBuffer.IsPaused = message.Data[0] == 1;
+                _generalDataReadBuffer.LocalPresenceSensing = message.Data[0] == 1;
                 break;
             case OUTPUT_CONFIGURATION:
-                _generalDataReadBuffer.IsLooping = message.Data[0] == 1;
+                _generalDataReadBuffer.SendHvacMessages = message.Data[0] == 1;
                 break;
             case DALI_OCCUPANCY_REPORTING:
-                _generalDataReadBuffer.IsMuted = message.Data[0] == 1;
+                _generalDataReadBuffer.DaliOccupancyReporting = message.Data[0] == 1;
                 // This address is the last one queued in ReadGeneralBanks, so its reply completes
                 // the buffer and adds the row. If this reply never arrives, no row is added for
                 // that node. If the read order changes, this trigger must move to the new last
@@ -454,13 +456,13 @@ internal class ActiLumeWiredScript : FeatureScript
             case NIGHT_MODE_HOLD_TIME:
                 // Raw bytes are stored as read, with no range check. A device value outside the
                 // write limits still appears in the table.
-                _nightModeDataReadBuffer.StartHour = message.Data[0];
+                _nightModeDataReadBuffer.HoldTime = message.Data[0];
                 break;
             case NIGHT_MODE_PROLONG_TIME:
-                _nightModeDataReadBuffer.EndHour = message.Data[0];
+                _nightModeDataReadBuffer.ProlongTime = message.Data[0];
                 break;
             case NIGHT_MODE_BACKGROUND_LEVEL:
-                _nightModeDataReadBuffer.StartMinute = message.Data[0];
+                _nightModeDataReadBuffer.BackgroundLevel = message.Data[0];
                 // The background level is the last night-mode address read, so its reply adds the
                 // row. Reordering ReadNightModeBanks means moving this call too.
                 AddNightModeRow(_nightModeDataReadBuffer);

@@ -139,7 +139,7 @@ namespace FeatureActiLume.DataHandler
                 TempData.PresenceSensorSensitivity.Value = table.Rows[0].Field<int>(FeatureSet.ActiLumeWiredGeneral.PresenceSensorSensitivity);
                 TempData.LocalDaylightSensing.Value = table.Rows[0].Field<bool>(FeatureSet.ActiLumeWiredGeneral.LocalDaylightSensing);
                 // CalibratedSetpoint is filled from the sensor but is neither written to nor read
-                // from saved files. It is still sent back on write through Interval.
+                // from saved files. It is still sent back on write.
                 TempData.CalibratedSetpoint.Value = table.Rows[0].Field<int>(FeatureSet.ActiLumeWiredGeneral.CalibratedSetpoint);
                 TempData.DaliOccupancyReporting.Value = table.Rows[0].Field<bool>(FeatureSet.ActiLumeWiredGeneral.DaliOccupancyReporting);
             }
@@ -150,25 +150,23 @@ namespace FeatureActiLume.DataHandler
         }
 
         /// <summary>
-        /// The payload's property names do not match the model's setting names. The pairing set
-        /// here is what reaches the sensor, so keep it in step with the script that encodes this
-        /// payload.
+        /// The payload that the script encodes and writes to the sensor.
         /// </summary>
         private ActiLumeWiredGeneralData GetFeatureDataValue()
         {
             var value = new ActiLumeWiredGeneralData
             {
-                Intensity = Data.Configuration.Value,
-                Speed = Data.Mode.Value,
-                Delay = Data.IrChannel.Value,
-                Duration = Data.Region.Value,
-                Threshold = Data.OccupancySharing.Value,
-                IsEnabled = Data.LocalDaylightSensing.Value,
-                IsPaused = Data.LocalPresenceSensing.Value,
-                Priority = Data.PresenceSensorSensitivity.Value,
-                IsLooping = Data.SendHvacMessages.Value,
-                Interval = Data.CalibratedSetpoint.Value,
-                IsMuted = Data.DaliOccupancyReporting.Value
+                Configuration = Data.Configuration.Value,
+                Mode = Data.Mode.Value,
+                IrChannel = Data.IrChannel.Value,
+                Region = Data.Region.Value,
+                OccupancySharing = Data.OccupancySharing.Value,
+                LocalDaylightSensing = Data.LocalDaylightSensing.Value,
+                LocalPresenceSensing = Data.LocalPresenceSensing.Value,
+                PresenceSensorSensitivity = Data.PresenceSensorSensitivity.Value,
+                SendHvacMessages = Data.SendHvacMessages.Value,
+                CalibratedSetpoint = Data.CalibratedSetpoint.Value,
+                DaliOccupancyReporting = Data.DaliOccupancyReporting.Value
             };
 
             return value;
@@ -180,9 +178,9 @@ namespace FeatureActiLume.DataHandler
             // other fields of the payload keep their defaults.
             var value = new ActiLumeWiredNightModeData
             {
-                StartHour = Data.NightModeHoldTime.Value,
-                StartMinute = Data.NightModeBackgroundLevel.Value,
-                EndHour = Data.NightModeProlongTime.Value,
+                HoldTime = Data.NightModeHoldTime.Value,
+                BackgroundLevel = Data.NightModeBackgroundLevel.Value,
+                ProlongTime = Data.NightModeProlongTime.Value,
             };
 
             return value;

@@ -5,80 +5,79 @@ namespace FeatureActiLume.Scripts
     /// <summary>
     /// Plain settings holder: every property stores and returns its value unchanged, with no range
     /// check, clamping or change notification, so callers must validate inputs themselves. All
-    /// fields start at 0 or false, so a new instance reads as off, unpaused, not looping and
-    /// unmuted.
+    /// fields start at 0 or false.
     /// </summary>
     public class ActiLumeWiredGeneralData
     {
-        int intensity;
-        int speed;
-        int delay;
-        int duration;
-        int threshold;
-        bool isEnabled;
-        bool isPaused;
-        int priority;
-        int interval;
-        bool isLooping;
-        bool isMuted;
+        int configuration;
+        int mode;
+        int irChannel;
+        int region;
+        int occupancySharing;
+        bool localDaylightSensing;
+        bool localPresenceSensing;
+        int presenceSensorSensitivity;
+        int calibratedSetpoint;
+        bool sendHvacMessages;
+        bool daliOccupancyReporting;
         /// <summary>
         /// Accessors are internal while the class is public, so only this assembly can read or set
         /// the values.
         /// </summary>
-        internal int Intensity
+        internal int Configuration
         {
-            get { return intensity; }
-            set { intensity = value; }
+            get { return configuration; }
+            set { configuration = value; }
         }
-        internal int Speed
+        internal int Mode
         {
-            get { return speed; }
-            set { speed = value; }
+            get { return mode; }
+            set { mode = value; }
         }
-        internal int Delay
+        internal int IrChannel
         {
-            get { return delay; }
-            set { delay = value; }
+            get { return irChannel; }
+            set { irChannel = value; }
         }
-        internal int Duration
+        internal int Region
         {
-            get { return duration; }
-            set { duration = value; }
+            get { return region; }
+            set { region = value; }
         }
-        internal int Threshold
+        internal int OccupancySharing
         {
-            get { return threshold; }
-            set { threshold = value; }
+            get { return occupancySharing; }
+            set { occupancySharing = value; }
         }
-        internal bool IsEnabled
+        internal bool LocalDaylightSensing
         {
-            get { return isEnabled; }
-            set { isEnabled = value; }
+            get { return localDaylightSensing; }
+            set { localDaylightSensing = value; }
         }
-        internal bool IsPaused
+        internal bool LocalPresenceSensing
         {
-            get { return isPaused; }
-            set { isPaused = value; }
+            get { return localPresenceSensing; }
+            set { localPresenceSensing = value; }
         }
-        internal int Priority
+        internal int PresenceSensorSensitivity
         {
-            get { return priority; }
-            set { priority = value; }
+            get { return presenceSensorSensitivity; }
+            set { presenceSensorSensitivity = value; }
         }
-        internal int Interval
+        internal int CalibratedSetpoint
         {
-            get { return interval; }
-            set { interval = value; }
+            get { return calibratedSetpoint; }
+            set { calibratedSetpoint = value; }
         }
-        internal bool IsLooping
+        internal bool SendHvacMessages
         {
-            get { return isLooping; }
-            set { isLooping = value; }
+            get { return sendHvacMessages; }
+            set { sendHvacMessages = value; }
         }
-        internal bool IsMuted
+        internal bool DaliOccupancyReporting
         {
-            get { return isMuted; }
-            set { isMuted = value; }
+            get { return daliOccupancyReporting; }
+            set { daliOccupancyReporting = value; }
         }
     }
 }

@@ -1,31 +1,28 @@
 namespace FeatureActiLume.Scripts
 {
     /// <summary>
-    /// Night-mode window settings, stored without validation; nothing here checks that hours fall
-    /// within 0 to 23 or minutes within 0 to 59.
+    /// Night-mode settings, stored without validation; the script checks their ranges before a
+    /// write.
     /// </summary>
     public class ActiLumeWiredNightModeData
     {
-        int startHour;
-        int startMinute;
-        int endHour;
-        internal int StartHour
+        int holdTime;
+        int backgroundLevel;
+        int prolongTime;
+        internal int HoldTime
         {
-            get { return startHour; }
-            set { startHour = value; }
+            get { return holdTime; }
+            set { holdTime = value; }
         }
-        /// <summary>
-        /// Only the start has a minute value; the end is held as an hour alone.
-        /// </summary>
-        internal int StartMinute
+        internal int BackgroundLevel
         {
-            get { return startMinute; }
-            set { startMinute = value; }
+            get { return backgroundLevel; }
+            set { backgroundLevel = value; }
         }
-        internal int EndHour
+        internal int ProlongTime
         {
-            get { return endHour; }
-            set { endHour = value; }
+            get { return prolongTime; }
+            set { prolongTime = value; }
         }
     }
 }
