@@ -51,7 +51,7 @@ internal class ActiLumeWiredModeScript : FeatureScript
 
     /// <summary>
     /// Collects the general settings for one mode across several memory bank replies. A row is
-    /// added only after the reply for address 19 arrives.
+    /// added only after the reply for the daylight regulation cutoff arrives.
     /// </summary>
     private ActiLumeWiredModeGeneralData _generalDataReadBuffer;
     /// <summary>
@@ -117,7 +117,7 @@ internal class ActiLumeWiredModeScript : FeatureScript
     /// Queues a get command for the mode and then a read of the general settings bank. The command
     /// runs first, so the read comes after it for the same mode.
     /// </summary>
-    internal void QueueModeSettingsWrite(int modeNumber, NetworkNode node)
+    internal void QueueModeSettingsRead(int modeNumber, NetworkNode node)
     {
         var actions = new List<Action>
         {
@@ -138,7 +138,7 @@ internal class ActiLumeWiredModeScript : FeatureScript
     /// order. Each channel's read completes its buffer and adds one row. With zero channels an
     /// empty action list is queued.
     /// </summary>
-    internal void QueueChannelSettingsWrite(int modeNumber, int numberOfChannels, NetworkNode node)
+    internal void QueueChannelSettingsRead(int modeNumber, int numberOfChannels, NetworkNode node)
     {
         FeatureData[FeatureSet.ActiLumeWiredMode.GroupValues].Clear();
         _groupDataReadBuffer = new ActiLumeWiredModeGroupData();
@@ -158,7 +158,7 @@ internal class ActiLumeWiredModeScript : FeatureScript
         QueueActions(actions, FeatureSet.ActiLumeWiredMode.GroupValues, ReadWriteStatus.OtherPendingCommand, node);
     }
 
-    internal void QueueModeLinkingWrite(int modeNumber, NetworkLayout.NetworkNode node)
+    internal void QueueModeLinkingRead(int modeNumber, NetworkLayout.NetworkNode node)
     {
         FeatureData[FeatureSet.ActiLumeWiredMode.ModeBasedLinking].Clear();
 
@@ -171,7 +171,7 @@ internal class ActiLumeWiredModeScript : FeatureScript
         QueueActions(actions, FeatureSet.ActiLumeWiredMode.ModeBasedLinking, ReadWriteStatus.OtherPendingCommand, node);
     }
 
-    internal void QueueGroupLinkingWrite(int modeNumber, NetworkNode node)
+    internal void QueueGroupLinkingRead(int modeNumber, NetworkNode node)
     {
         FeatureData[FeatureSet.ActiLumeWiredMode.GroupBasedLinking].Clear();
 
@@ -195,47 +195,47 @@ internal class ActiLumeWiredModeScript : FeatureScript
             throw new ArgumentNullException(nameof(generalData));
         }
 
-        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.Mode), generalData.Mode,
+        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.HoldTimer), generalData.HoldTimer,
             0, ResourceLoader.GetInt(22));
 
-        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.Channel), generalData.Channel,
+        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.SmartTimer), generalData.SmartTimer,
             0, ResourceLoader.GetInt(22));
 
-        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.Duration), generalData.Duration,
+        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.BackgroundLevel), generalData.BackgroundLevel,
             0, ResourceLoader.GetInt(21));
 
-        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.Delay), generalData.Delay,
+        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.DwellTime), generalData.DwellTime,
             0, 15);
 
-        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.Intensity), generalData.Intensity,
+        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.CalibratedSetpoint), generalData.CalibratedSetpoint,
             0, ResourceLoader.GetInt(19));
 
-        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.Speed), generalData.Speed,
+        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.LightStatus), generalData.LightStatus,
             0, 1);
 
-        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.Priority), generalData.Priority,
+        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.DaylightRegulationCutoff), generalData.DaylightRegulationCutoff,
             0, ResourceLoader.GetInt(24));
 
-        // Timeout and Flags are only written with full functionality, so they are only checked
-        // then.
+        // The grace timer and the retention time are only written with full functionality, so
+        // they are only checked then.
         if (_fullFunctionality)
         {
-            FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.Timeout), generalData.Timeout,
+            FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.GraceTimer), generalData.GraceTimer,
                 0, 7);
 
-            FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.Flags), generalData.Flags,
+            FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.RetentionTime), generalData.RetentionTime,
                 0, 7);
         }
 
-        // Level is valid from 0 up to ResourceLoader.GetInt(23), or exactly
+        // The prolong timer is valid from 0 up to ResourceLoader.GetInt(23), or exactly
         // ResourceLoader.GetInt(20). Values between those two, and values above GetInt(20), are
         // rejected.
-        if (generalData.Level < 0 ||
-            (generalData.Level > ResourceLoader.GetInt(23) && generalData.Level < ResourceLoader.GetInt(20)) ||
-            generalData.Level > ResourceLoader.GetInt(20))
+        if (generalData.ProlongTimer < 0 ||
+            (generalData.ProlongTimer > ResourceLoader.GetInt(23) && generalData.ProlongTimer < ResourceLoader.GetInt(20)) ||
+            generalData.ProlongTimer > ResourceLoader.GetInt(20))
         {
             throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange,
-                nameof(generalData.Level), FeatureActiLumeUtility.PercentageValueCaption));
+                nameof(generalData.ProlongTimer), FeatureActiLumeUtility.PercentageValueCaption));
         }
 
         var group = FeatureSet.ActiLumeWiredMode.GeneralValues;
@@ -400,21 +400,21 @@ internal class ActiLumeWiredModeScript : FeatureScript
 
         for (var i = 0; i < numberOfChannels; i++)
         {
-            if (groupData[i].GroupId < 0 || groupData[i].GroupId > 2)
+            if (groupData[i].OccupancyMode < 0 || groupData[i].OccupancyMode > 2)
             {
                 throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, nameof(groupData),
                     FeatureActiLumeUtility.GroupValueCaption));
             }
 
-            // Order is only checked from the second channel on, matching the update, which writes
-            // order bits only when the channel number is above 1.
-            if (i + 1 > 1 && (groupData[i].Order < 0 || groupData[i].Order > 7))
+            // The daylight offset is only checked from the second channel on, matching the update,
+            // which writes offset bits only when the channel number is above 1.
+            if (i + 1 > 1 && (groupData[i].DaylightOffset < 0 || groupData[i].DaylightOffset > 7))
             {
                 throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, nameof(groupData),
                     FeatureActiLumeUtility.OffsetValueCaption));
             }
 
-            if (groupData[i].Size < 0 || groupData[i].Size > ResourceLoader.GetInt(21))
+            if (groupData[i].SwitchOnLevel < 0 || groupData[i].SwitchOnLevel > ResourceLoader.GetInt(21))
             {
                 throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, nameof(groupData),
                     FeatureActiLumeUtility.PercentageValueCaption));
@@ -431,40 +431,40 @@ internal class ActiLumeWiredModeScript : FeatureScript
     /// </summary>
     private void WriteApplicationModeGeneralSettingsUpdateCommand(ActiLumeWiredModeGeneralData generalData, int modeNumber, NetworkNode node)
     {
-        byte timeoutByte = 0;
+        byte graceSettings = 0;
 
-        // Byte 8 holds Timeout in bits 0 to 2 and IsEnabled in bit 3. For example, Timeout 5 with
-        // IsEnabled true gives 8 | 5 = 0x0D.
+        // The grace byte holds the grace timer in bits 0 to 2 and grace fading in bit 3. For
+        // example, grace timer 5 with grace fading gives 8 | 5 = 0x0D.
         if (_fullFunctionality)
         {
-            var enabled = (byte)(generalData.IsEnabled ? 1 : 0);
-            timeoutByte = (byte)((byte)(enabled << 3) | (byte)generalData.Timeout);
+            var graceFading = (byte)(generalData.GraceFading ? 1 : 0);
+            graceSettings = (byte)((byte)(graceFading << 3) | (byte)generalData.GraceTimer);
         }
 
         UnlockMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, node);
 
-        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, 4, new[] { (byte)generalData.Mode }, node);
-        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, 5, new[] { (byte)generalData.Channel }, node);
-        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, 6, new[] { (byte)generalData.Delay }, node);
-        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, 7, new[] { (byte)generalData.Level }, node);
+        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, HOLD_TIME, new[] { (byte)generalData.HoldTimer }, node);
+        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, SMART_TIME, new[] { (byte)generalData.SmartTimer }, node);
+        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, DWELL_TIME, new[] { (byte)generalData.DwellTime }, node);
+        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, PROLONG_TIME, new[] { (byte)generalData.ProlongTimer }, node);
 
         if (_fullFunctionality)
         {
-            WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, 8, new[] { timeoutByte }, node);
+            WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, GRACE, new[] { graceSettings }, node);
         }
 
-        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, 9, new[] { (byte)generalData.Speed }, node);
-        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, 10, new[] { (byte)generalData.Duration }, node);
+        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, POWER_UP, new[] { (byte)generalData.LightStatus }, node);
+        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, BACKGROUND_LEVEL, new[] { (byte)generalData.BackgroundLevel }, node);
 
         if (_fullFunctionality)
         {
-            WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, 13, new[] { (byte)generalData.Flags }, node);
+            WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, MAN_OVERRIDE_BEHAVIOUR, new[] { (byte)generalData.RetentionTime }, node);
         }
 
-        // Intensity takes two bytes at addresses 14 and 15, written most significant byte first.
-        // For example, 300 is written as 0x01, 0x2C.
-        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, 14, Conversion.ToBigEndianByteArray((ushort)generalData.Intensity), node);
-        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, 19, new[] { generalData.Priority }, node);
+        // The calibrated setpoint takes two bytes at addresses 14 and 15, written most significant
+        // byte first. For example, 300 is written as 0x01, 0x2C.
+        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, TASK_LEVEL, Conversion.ToBigEndianByteArray((ushort)generalData.CalibratedSetpoint), node);
+        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, DAYLIGHT_REG_CUTOFF, new[] { generalData.DaylightRegulationCutoff }, node);
 
         var parameters = new byte[2];
         parameters[0] = Convert.ToByte(modeNumber);
@@ -480,30 +480,31 @@ internal class ActiLumeWiredModeScript : FeatureScript
     /// </summary>
     private void WriteApplicationModeChannelSettingsUpdateCommand(ActiLumeWiredModeGroupData groupData, int group, int modeNumber, NetworkNode node)
     {
-        byte orderBits = 0;
+        byte daylightOffsetBits = 0;
 
-        // Byte 4 holds GroupId in bits 0 to 1 and Order in bits 2 to 4. Order is written only for
-        // channels after the first. For example, GroupId 2 with Order 3 gives 2 | 12 = 14.
+        // The basic byte holds the occupancy mode in bits 0 to 1 and the daylight offset in bits
+        // 2 to 4. The offset is written only for channels after the first. For example, occupancy
+        // mode 2 with offset 3 gives 2 | 12 = 14.
         if (group > 1)
         {
-            orderBits = (byte)(groupData.Order << 2);
+            daylightOffsetBits = (byte)(groupData.DaylightOffset << 2);
         }
 
-        byte data1byte1 = (byte)(groupData.GroupId | orderBits);
+        byte basicControlConfiguration = (byte)(groupData.OccupancyMode | daylightOffsetBits);
 
-        // Byte 5 holds locked in bit 0, visible in bit 1 and active in bit 2. For example, visible
-        // and active without locked gives 6.
-        byte locked = (byte)(groupData.IsLocked ? 1 : 0);
-        byte visible = (byte)((groupData.IsVisible ? 1 : 0) << 1);
-        byte active = (byte)((groupData.IsActive ? 1 : 0) << 2);
+        // The extended byte holds daylight override in bit 0, switching in bit 1 and regulation in
+        // bit 2. For example, switching and regulation without override give 6.
+        byte daylightOverride = (byte)(groupData.DaylightOverride ? 1 : 0);
+        byte daylightSwitching = (byte)((groupData.DaylightSwitching ? 1 : 0) << 1);
+        byte daylightRegulation = (byte)((groupData.DaylightRegulation ? 1 : 0) << 2);
 
-        byte data2byte1 = (byte)(locked | visible | active);
+        byte extendedControlConfiguration = (byte)(daylightOverride | daylightSwitching | daylightRegulation);
 
         base.UnlockMemoryBank(CONTROLS_APPLICATION_MODE_CHANNEL_SETTINGS_MB, node);
 
-        WriteMemoryBank(CONTROLS_APPLICATION_MODE_CHANNEL_SETTINGS_MB, 4, new[] { data1byte1 }, node);
-        WriteMemoryBank(CONTROLS_APPLICATION_MODE_CHANNEL_SETTINGS_MB, 5, new[] { data2byte1 }, node);
-        WriteMemoryBank(CONTROLS_APPLICATION_MODE_CHANNEL_SETTINGS_MB, 6, new[] { (byte)groupData.Size }, node);
+        WriteMemoryBank(CONTROLS_APPLICATION_MODE_CHANNEL_SETTINGS_MB, BASIC_CONTROL_CONFIGURATION, new[] { basicControlConfiguration }, node);
+        WriteMemoryBank(CONTROLS_APPLICATION_MODE_CHANNEL_SETTINGS_MB, EXTENDED_CONTROL_CONFIGURATION, new[] { extendedControlConfiguration }, node);
+        WriteMemoryBank(CONTROLS_APPLICATION_MODE_CHANNEL_SETTINGS_MB, LOCAL_OCCUPANCY_SWITCH_ON_LEVEL, new[] { (byte)groupData.SwitchOnLevel }, node);
 
         // Parameter order is channel, then mode, then 1. This matches the get command, whose last
         // byte stays 0.
@@ -569,55 +570,55 @@ internal class ActiLumeWiredModeScript : FeatureScript
     #region Read
 
     /// <summary>
-    /// Reads each field separately. Address 19 is read last because its reply adds the finished
-    /// row. Address 14 is read as two bytes for Intensity.
+    /// Reads each field separately. The cutoff is read last because its reply adds the finished
+    /// row. The calibrated setpoint is read as two bytes.
     /// </summary>
     private void ReadCurrentApplicationModeGeneralSettings(NetworkNode node)
     {
-        ReadMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, 4, 1,
+        ReadMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, HOLD_TIME, 1,
             ReadCurrentApplicationModeGeneralSettingsReplyHandler, node);
 
-        ReadMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, 5, 1,
+        ReadMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, SMART_TIME, 1,
             ReadCurrentApplicationModeGeneralSettingsReplyHandler, node);
 
-        ReadMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, 6, 1,
+        ReadMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, DWELL_TIME, 1,
             ReadCurrentApplicationModeGeneralSettingsReplyHandler, node);
 
-        ReadMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, 7, 1,
+        ReadMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, PROLONG_TIME, 1,
             ReadCurrentApplicationModeGeneralSettingsReplyHandler, node);
 
-        ReadMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, 8, 1,
+        ReadMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, GRACE, 1,
             ReadCurrentApplicationModeGeneralSettingsReplyHandler, node);
 
-        ReadMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, 9, 1,
+        ReadMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, POWER_UP, 1,
             ReadCurrentApplicationModeGeneralSettingsReplyHandler, node);
 
-        ReadMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, 10, 1,
+        ReadMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, BACKGROUND_LEVEL, 1,
             ReadCurrentApplicationModeGeneralSettingsReplyHandler, node);
 
-        ReadMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, 13, 1,
+        ReadMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, MAN_OVERRIDE_BEHAVIOUR, 1,
             ReadCurrentApplicationModeGeneralSettingsReplyHandler, node);
 
-        ReadMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, 14, 2,
+        ReadMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, TASK_LEVEL, 2,
             ReadCurrentApplicationModeGeneralSettingsReplyHandler, node);
 
-        ReadMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, 19, 1,
+        ReadMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, DAYLIGHT_REG_CUTOFF, 1,
             ReadCurrentApplicationModeGeneralSettingsReplyHandler, node);
     }
 
     /// <summary>
-    /// Address 6 is read last because its reply adds the channel row and resets the buffer for the
-    /// next channel.
+    /// The switch-on level is read last because its reply adds the channel row and resets the
+    /// buffer for the next channel.
     /// </summary>
     private void ReadCurrentApplicationModeChannelSettings(NetworkNode node)
     {
-        base.ReadMemoryBank(CONTROLS_APPLICATION_MODE_CHANNEL_SETTINGS_MB, 4, 1,
+        base.ReadMemoryBank(CONTROLS_APPLICATION_MODE_CHANNEL_SETTINGS_MB, BASIC_CONTROL_CONFIGURATION, 1,
             ReadCurrentApplicationModeChannelSettingsReplyHandler, node);
 
-        base.ReadMemoryBank(CONTROLS_APPLICATION_MODE_CHANNEL_SETTINGS_MB, 5, 1,
+        base.ReadMemoryBank(CONTROLS_APPLICATION_MODE_CHANNEL_SETTINGS_MB, EXTENDED_CONTROL_CONFIGURATION, 1,
             ReadCurrentApplicationModeChannelSettingsReplyHandler, node);
 
-        base.ReadMemoryBank(CONTROLS_APPLICATION_MODE_CHANNEL_SETTINGS_MB, 6, 1,
+        base.ReadMemoryBank(CONTROLS_APPLICATION_MODE_CHANNEL_SETTINGS_MB, LOCAL_OCCUPANCY_SWITCH_ON_LEVEL, 1,
             ReadCurrentApplicationModeChannelSettingsReplyHandler, node);
     }
 
@@ -638,36 +639,36 @@ internal class ActiLumeWiredModeScript : FeatureScript
     /// <summary>
     /// The values are added by position, so their order must match the table's column order.
     /// </summary>
-    private void WriteGeneralData(ActiLumeWiredModeGeneralData actiLumeWiredModeGeneralData)
+    private void AddGeneralDataRow(ActiLumeWiredModeGeneralData actiLumeWiredModeGeneralData)
     {
         var generalRows = FeatureData[FeatureSet.ActiLumeWiredMode.GeneralValues].Rows;
 
-        generalRows.Add(actiLumeWiredModeGeneralData.Mode,
-            actiLumeWiredModeGeneralData.Level,
-            actiLumeWiredModeGeneralData.Channel,
-            actiLumeWiredModeGeneralData.Speed,
-            actiLumeWiredModeGeneralData.Duration,
-            actiLumeWiredModeGeneralData.Delay,
-            actiLumeWiredModeGeneralData.Intensity,
-            actiLumeWiredModeGeneralData.Priority,
-            actiLumeWiredModeGeneralData.Timeout,
-            actiLumeWiredModeGeneralData.IsEnabled,
-            actiLumeWiredModeGeneralData.Flags);
+        generalRows.Add(actiLumeWiredModeGeneralData.HoldTimer,
+            actiLumeWiredModeGeneralData.ProlongTimer,
+            actiLumeWiredModeGeneralData.SmartTimer,
+            actiLumeWiredModeGeneralData.LightStatus,
+            actiLumeWiredModeGeneralData.BackgroundLevel,
+            actiLumeWiredModeGeneralData.DwellTime,
+            actiLumeWiredModeGeneralData.CalibratedSetpoint,
+            actiLumeWiredModeGeneralData.DaylightRegulationCutoff,
+            actiLumeWiredModeGeneralData.GraceTimer,
+            actiLumeWiredModeGeneralData.GraceFading,
+            actiLumeWiredModeGeneralData.RetentionTime);
     }
 
-    private void WriteGroupData(ActiLumeWiredModeGroupData actiLumeWiredModeGeneralData)
+    private void AddGroupDataRow(ActiLumeWiredModeGroupData actiLumeWiredModeGroupData)
     {
         var groupRows = FeatureData[FeatureSet.ActiLumeWiredMode.GroupValues].Rows;
 
-        groupRows.Add(actiLumeWiredModeGeneralData.GroupId,
-            actiLumeWiredModeGeneralData.IsLocked,
-            actiLumeWiredModeGeneralData.IsVisible,
-            actiLumeWiredModeGeneralData.IsActive,
-            actiLumeWiredModeGeneralData.Order,
-            actiLumeWiredModeGeneralData.Size);
+        groupRows.Add(actiLumeWiredModeGroupData.OccupancyMode,
+            actiLumeWiredModeGroupData.DaylightOverride,
+            actiLumeWiredModeGroupData.DaylightSwitching,
+            actiLumeWiredModeGroupData.DaylightRegulation,
+            actiLumeWiredModeGroupData.DaylightOffset,
+            actiLumeWiredModeGroupData.SwitchOnLevel);
     }
 
-    private void WriteGroupBasedLinkingData(IEnumerable<int> groupBasedLinkingData)
+    private void AddGroupBasedLinkingRows(IEnumerable<int> groupBasedLinkingData)
     {
         foreach (var d in groupBasedLinkingData)
         {
@@ -675,7 +676,7 @@ internal class ActiLumeWiredModeScript : FeatureScript
         }
     }
 
-    private void WriteModeBasedLinkingData(IEnumerable<int> modeBasedLinkingData)
+    private void AddModeBasedLinkingRows(IEnumerable<int> modeBasedLinkingData)
     {
         foreach (var d in modeBasedLinkingData)
         {
@@ -692,62 +693,62 @@ internal class ActiLumeWiredModeScript : FeatureScript
     {
         switch (message.Addr)
         {
-            case 4:
-                _generalDataReadBuffer.Mode = message.Data[0];
+            case HOLD_TIME:
+                _generalDataReadBuffer.HoldTimer = message.Data[0];
                 break;
 
-            case 5:
-                _generalDataReadBuffer.Channel = message.Data[0];
+            case SMART_TIME:
+                _generalDataReadBuffer.SmartTimer = message.Data[0];
                 break;
 
-            case 6:
-                _generalDataReadBuffer.Delay = message.Data[0];
+            case DWELL_TIME:
+                _generalDataReadBuffer.DwellTime = message.Data[0];
                 break;
 
-            case 7:
-                _generalDataReadBuffer.Level = message.Data[0];
+            case PROLONG_TIME:
+                _generalDataReadBuffer.ProlongTimer = message.Data[0];
                 break;
 
-            case 8:
+            case GRACE:
             {
                 var data = message.Data[0];
 
-                // This reverses the packing of byte 8. Bits 0 to 2 give Timeout and bit 3 gives
-                // IsEnabled. For example, 0x0D gives Timeout 5 and IsEnabled true.
-                var timeout = data & 7;
-                var isEnabled = (data & 8) >> 3 == 1;
+                // This reverses the packing of the grace byte. Bits 0 to 2 give the grace timer and
+                // bit 3 gives grace fading. For example, 0x0D gives grace timer 5 and grace fading.
+                var graceTimer = data & 7;
+                var graceFading = (data & 8) >> 3 == 1;
 
-                _generalDataReadBuffer.Timeout = timeout;
-                _generalDataReadBuffer.IsEnabled = isEnabled;
+                _generalDataReadBuffer.GraceTimer = graceTimer;
+                _generalDataReadBuffer.GraceFading = graceFading;
                 break;
             }
 
-            case 9:
-                _generalDataReadBuffer.Speed = message.Data[0];
+            case POWER_UP:
+                _generalDataReadBuffer.LightStatus = message.Data[0];
                 break;
 
-            case 10:
-                _generalDataReadBuffer.Duration = message.Data[0];
+            case BACKGROUND_LEVEL:
+                _generalDataReadBuffer.BackgroundLevel = message.Data[0];
                 break;
 
-            case 13:
-                _generalDataReadBuffer.Flags = message.Data[0];
+            case MAN_OVERRIDE_BEHAVIOUR:
+                _generalDataReadBuffer.RetentionTime = message.Data[0];
                 break;
 
-            case 14:
+            case TASK_LEVEL:
                 var ms = (int)message.Data[0];
                 var ls = (int)message.Data[1];
 
                 // Big-endian. For example, 0x01 and 0x2C give 300.
-                _generalDataReadBuffer.Intensity = ms << 8 | ls;
+                _generalDataReadBuffer.CalibratedSetpoint = ms << 8 | ls;
                 break;
 
-            case 19:
-                _generalDataReadBuffer.Priority = message.Data[0];
+            case DAYLIGHT_REG_CUTOFF:
+                _generalDataReadBuffer.DaylightRegulationCutoff = message.Data[0];
 
-                // Address 19 completes the buffer, so the row is added here. The buffer is not
+                // The cutoff completes the buffer, so the row is added here. The buffer is not
                 // reset afterwards.
-                WriteGeneralData(_generalDataReadBuffer);
+                AddGeneralDataRow(_generalDataReadBuffer);
                 break;
         }
     }
@@ -756,33 +757,33 @@ internal class ActiLumeWiredModeScript : FeatureScript
     {
         switch (message.Addr)
         {
-            case 4:
+            case BASIC_CONTROL_CONFIGURATION:
                 var data1 = message.Data[0];
 
-                // Mask 3 takes bits 0 to 1 for the group id, and mask 28 takes bits 2 to 4 for the
-                // order. For example, 14 gives GroupId 2 and Order 3.
-                var groupNr = data1 & 3;
-                var order = (data1 & 28) >> 2;
+                // Mask 3 takes bits 0 to 1 for the occupancy mode, and mask 28 takes bits 2 to 4 for
+                // the daylight offset. For example, 14 gives occupancy mode 2 and offset 3.
+                var occupancyMode = data1 & 3;
+                var daylightOffset = (data1 & 28) >> 2;
 
-                _groupDataReadBuffer.GroupId = groupNr;
-                _groupDataReadBuffer.Order = order;
+                _groupDataReadBuffer.OccupancyMode = occupancyMode;
+                _groupDataReadBuffer.DaylightOffset = daylightOffset;
                 break;
 
-            case 5:
+            case EXTENDED_CONTROL_CONFIGURATION:
                 var data2 = message.Data[0];
 
-                var isLocked = (data2 & 1) == 1;
-                var isVisible = (data2 & 2) >> 1 == 1;
-                var isActive = (data2 & 4) >> 2 == 1;
+                var daylightOverride = (data2 & 1) == 1;
+                var daylightSwitching = (data2 & 2) >> 1 == 1;
+                var daylightRegulation = (data2 & 4) >> 2 == 1;
 
-                _groupDataReadBuffer.IsLocked = isLocked;
-                _groupDataReadBuffer.IsVisible = isVisible;
-                _groupDataReadBuffer.IsActive = isActive;
+                _groupDataReadBuffer.DaylightOverride = daylightOverride;
+                _groupDataReadBuffer.DaylightSwitching = daylightSwitching;
+                _groupDataReadBuffer.DaylightRegulation = daylightRegulation;
                 break;
 
-            case 6:
-                _groupDataReadBuffer.Size = (int)message.Data[0];
-                WriteGroupData(_groupDataReadBuffer);
+            case LOCAL_OCCUPANCY_SWITCH_ON_LEVEL:
+                _groupDataReadBuffer.SwitchOnLevel = (int)message.Data[0];
+                AddGroupDataRow(_groupDataReadBuffer);
                 // A fresh buffer keeps values from this channel out of the next channel's row.
                 _groupDataReadBuffer = new ActiLumeWiredModeGroupData();
                 break;
@@ -799,7 +800,7 @@ internal class ActiLumeWiredModeScript : FeatureScript
 
         var rowData = new List<int> { groupNumber1, groupNumber2 };
 
-        WriteGroupBasedLinkingData(rowData);
+        AddGroupBasedLinkingRows(rowData);
     }
 
     private void ReadCurrentApplicationModeModeBasedLinkingReplyHandler(CommunicationMessage message)
@@ -820,7 +821,7 @@ internal class ActiLumeWiredModeScript : FeatureScript
             rowData.Add((data & 192) >> 6);
         }
 
-        WriteModeBasedLinkingData(rowData);
+        AddModeBasedLinkingRows(rowData);
     }
     #endregion
 

@@ -154,20 +154,19 @@ namespace FeatureActiLume.DataHandler
             var modeScript = (ActiLumeWiredModeScript)Script;
             var numberOfGroups = GetNumberOfGroups(Model);
 
-            // In spite of the Write in its name, this queues a read; results come back through
-            // HandleFeatureDataReceived into TempModel.
-            ExecuteReadWriteFunction(() => modeScript.QueueModeSettingsWrite(Model.Mode, ReadNode),
+            // Results come back through HandleFeatureDataReceived into TempModel.
+            ExecuteReadWriteFunction(() => modeScript.QueueModeSettingsRead(Model.Mode, ReadNode),
                 ActiLumeWiredMode.GeneralValues);
 
-            ExecuteReadWriteFunction(() => modeScript.QueueChannelSettingsWrite(Model.Mode, numberOfGroups, ReadNode),
+            ExecuteReadWriteFunction(() => modeScript.QueueChannelSettingsRead(Model.Mode, numberOfGroups, ReadNode),
                 ActiLumeWiredMode.GroupValues);
 
             if (Model.HasGroupBasedLinking)
-                ExecuteReadWriteFunction(() => modeScript.QueueGroupLinkingWrite(Model.Mode, ReadNode),
+                ExecuteReadWriteFunction(() => modeScript.QueueGroupLinkingRead(Model.Mode, ReadNode),
                     ActiLumeWiredMode.GroupBasedLinking);
 
             if (Model.FullFunctionality && Model.HasModeBasedLinking)
-                ExecuteReadWriteFunction(() => modeScript.QueueModeLinkingWrite(Model.Mode, ReadNode),
+                ExecuteReadWriteFunction(() => modeScript.QueueModeLinkingRead(Model.Mode, ReadNode),
                     ActiLumeWiredMode.ModeBasedLinking);
         }
 
@@ -217,36 +216,34 @@ namespace FeatureActiLume.DataHandler
 
         private ActiLumeWiredModeGeneralData ConvertGeneralData()
         {
-            // The same kind of mismatch applies here: each script field is filled from a
-            // differently named model value, and this pairing is what gets written.
             var generalSettings = new ActiLumeWiredModeGeneralData
             {
-                Mode = Model.HoldTimer.Value,
+                HoldTimer = Model.HoldTimer.Value,
 
-                Level = Model.ProlongTimeInfinite.Value ? PROLONG_TIME_INFINITE_VALUE : Model.ProlongTimer.Value,
+                ProlongTimer = Model.ProlongTimeInfinite.Value ? PROLONG_TIME_INFINITE_VALUE : Model.ProlongTimer.Value,
 
-                Channel = Model.SmartTimer.Value,
+                SmartTimer = Model.SmartTimer.Value,
 
-                Speed = Model.LightStatus.Value,
+                LightStatus = Model.LightStatus.Value,
 
-                Duration = Model.BackgroundLevel.Value,
+                BackgroundLevel = Model.BackgroundLevel.Value,
 
-                Delay = Model.DwellTime.Value,
+                DwellTime = Model.DwellTime.Value,
 
-                Intensity = Model.CalibratedSetpoint.Value,
+                CalibratedSetpoint = Model.CalibratedSetpoint.Value,
 
-                Priority = Model.DaylightRegulationCutoff.Value
+                DaylightRegulationCutoff = Model.DaylightRegulationCutoff.Value
             };
 
             // The grace and retention fields are sent only in full-functionality mode; otherwise
             // they keep the defaults of ActiLumeWiredModeGeneralData.
             if(Model.FullFunctionality)
             {
-                generalSettings.Timeout = Model.GraceTimer.Value;
+                generalSettings.GraceTimer = Model.GraceTimer.Value;
 
-                generalSettings.IsEnabled = Model.GraceFading.Value;
+                generalSettings.GraceFading = Model.GraceFading.Value;
 
-                generalSettings.Flags = Model.RetentionTime.Value;
+                generalSettings.RetentionTime = Model.RetentionTime.Value;
             }
 
             return generalSettings;
@@ -334,17 +331,14 @@ namespace FeatureActiLume.DataHandler
 
             foreach (FeatureActiLume.ViewModel.ActiLumeWiredModeGroupData parameter in Model.GroupData.Parameters)
             {
-                // The script-side field names do not match the values they carry (OccupancyMode
-                // goes to GroupId, DaylightOffset to Order and so on); this mapping decides what
-                // reaches the device, so change it together with the script.
                 result.Add(new FeatureActiLume.Scripts.ActiLumeWiredModeGroupData
                     {
-                        GroupId = parameter.OccupancyMode.Value,
-                        Order = parameter.DaylightOffset.Value,
-                        IsVisible = parameter.DaylightSwitching.Value,
-                        IsLocked = parameter.DaylightOverride.Value,
-                        IsActive = parameter.DaylightRegulation.Value,
-                        Size = parameter.SwitchOnLevel.Value
+                        OccupancyMode = parameter.OccupancyMode.Value,
+                        DaylightOffset = parameter.DaylightOffset.Value,
+                        DaylightSwitching = parameter.DaylightSwitching.Value,
+                        DaylightOverride = parameter.DaylightOverride.Value,
+                        DaylightRegulation = parameter.DaylightRegulation.Value,
+                        SwitchOnLevel = parameter.SwitchOnLevel.Value
                     });
             }
 

@@ -7,168 +7,165 @@ namespace FeatureActiLume.Scripts
     /// </summary>
     public class ActiLumeWiredModeGeneralData
     {
-        private int mode;
+        private int holdTimer;
 
-        private int level;
+        private int prolongTimer;
 
-        private int channel;
+        private int smartTimer;
 
-        private int speed;
+        private int lightStatus;
 
-        private int duration;
+        private int backgroundLevel;
 
-        private int delay;
+        private int dwellTime;
 
-        private int intensity;
+        private int calibratedSetpoint;
 
-        private int timeout;
+        private int graceTimer;
 
         /// <summary>
-        /// A new instance starts with this false and every int field at zero, until a caller sets
+        /// A new instance starts with this false and every number at zero, until a caller sets
         /// them.
         /// </summary>
-        private bool isEnabled;
+        private bool graceFading;
 
-        private int flags;
+        private int retentionTime;
 
         /// <summary>
-        /// Declared as a byte, so the stored priority can only be 0 to 255. An int assigned from
+        /// Declared as a byte, so the stored cutoff can only be 0 to 255. An int assigned from
         /// outside needs an explicit cast.
         /// </summary>
-        private byte priority;
+        private byte daylightRegulationCutoff;
 
-        internal int Mode
+        internal int HoldTimer
         {
             get
             {
-                return this.mode;
+                return this.holdTimer;
             }
             set
             {
-                this.mode = value;
+                this.holdTimer = value;
             }
         }
 
-        internal int Level
+        internal int ProlongTimer
         {
             get
             {
-                return this.level;
+                return this.prolongTimer;
             }
             set
             {
-                this.level = value;
+                this.prolongTimer = value;
             }
         }
 
-        internal int Channel
+        internal int SmartTimer
         {
             get
             {
-                return this.channel;
+                return this.smartTimer;
             }
             set
             {
-                this.channel = value;
+                this.smartTimer = value;
             }
         }
 
-        internal int Speed
+        internal int LightStatus
         {
             get
             {
-                return this.speed;
+                return this.lightStatus;
             }
             set
             {
-                this.speed = value;
+                this.lightStatus = value;
             }
         }
 
-        internal int Duration
+        internal int BackgroundLevel
         {
             get
             {
-                return this.duration;
+                return this.backgroundLevel;
             }
             set
             {
-                this.duration = value;
+                this.backgroundLevel = value;
             }
         }
 
-        internal int Delay
+        internal int DwellTime
         {
             get
             {
-                return this.delay;
+                return this.dwellTime;
             }
             set
             {
-                this.delay = value;
+                this.dwellTime = value;
             }
         }
 
-        internal int Intensity
+        internal int CalibratedSetpoint
         {
             get
             {
-                return this.intensity;
+                return this.calibratedSetpoint;
             }
             set
             {
-                this.intensity = value;
+                this.calibratedSetpoint = value;
             }
         }
 
-        internal int Timeout
+        internal int GraceTimer
         {
             get
             {
-                return this.timeout;
+                return this.graceTimer;
             }
             set
             {
-                this.timeout = value;
+                this.graceTimer = value;
             }
         }
 
-        internal bool IsEnabled
+        internal bool GraceFading
         {
             get
             {
-                return this.isEnabled;
+                return this.graceFading;
             }
             set
             {
-                this.isEnabled = value;
+                this.graceFading = value;
             }
         }
 
-        /// <summary>
-        /// Kept as one raw int. No bit in it is read or tested in this class.
-        /// </summary>
-        internal int Flags
+        internal int RetentionTime
         {
             get
             {
-                return this.flags;
+                return this.retentionTime;
             }
             set
             {
-                this.flags = value;
+                this.retentionTime = value;
             }
         }
 
-        internal byte Priority
+        internal byte DaylightRegulationCutoff
         {
             get
             {
-                return this.priority;
+                return this.daylightRegulationCutoff;
             }
             set
             {
-                this.priority = value;
+                this.daylightRegulationCutoff = value;
             }
         }
     }

@@ -2,97 +2,91 @@ namespace FeatureActiLume.Scripts
 {
     /// <summary>
     /// Per-group settings for a wired mode. Like the general data, setters accept any value,
-    /// including negative order or size.
+    /// including a negative offset or switch-on level.
     /// </summary>
     public class ActiLumeWiredModeGroupData
     {
-        /// <summary>
-        /// Nothing here keeps group ids unique. Two instances may hold the same id.
-        /// </summary>
-        private int groupId;
+        private int occupancyMode;
 
-        private bool isLocked;
+        private bool daylightOverride;
 
-        private bool isVisible;
+        private bool daylightSwitching;
 
-        private bool isActive;
+        private bool daylightRegulation;
 
-        /// <summary>
-        /// Defaults to zero, so unset groups all share order zero and tie when sorted.
-        /// </summary>
-        private int order;
+        private int daylightOffset;
 
-        private int size;
+        private int switchOnLevel;
 
-        internal int GroupId
+        internal int OccupancyMode
         {
             get
             {
-                return this.groupId;
+                return this.occupancyMode;
             }
             set
             {
-                this.groupId = value;
+                this.occupancyMode = value;
             }
         }
 
-        internal bool IsLocked
+        internal bool DaylightOverride
         {
             get
             {
-                return this.isLocked;
+                return this.daylightOverride;
             }
             set
             {
-                this.isLocked = value;
+                this.daylightOverride = value;
             }
         }
 
-        internal bool IsVisible
+        internal bool DaylightSwitching
         {
             get
             {
-                return this.isVisible;
+                return this.daylightSwitching;
             }
             set
             {
-                this.isVisible = value;
+                this.daylightSwitching = value;
             }
         }
 
-        internal bool IsActive
+        internal bool DaylightRegulation
         {
             get
             {
-                return this.isActive;
+                return this.daylightRegulation;
             }
             set
             {
-                this.isActive = value;
+                this.daylightRegulation = value;
             }
         }
 
-        internal int Order
+        internal int DaylightOffset
         {
             get
             {
-                return this.order;
+                return this.daylightOffset;
             }
             set
             {
-                this.order = value;
+                this.daylightOffset = value;
             }
         }
 
-        internal int Size
+        internal int SwitchOnLevel
         {
             get
             {
-                return this.size;
+                return this.switchOnLevel;
             }
             set
             {
-                this.size = value;
+                this.switchOnLevel = value;
             }
         }
     }
