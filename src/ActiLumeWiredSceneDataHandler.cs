@@ -198,14 +198,13 @@ internal class ActiLumeWiredSceneDataHandler : FeatureDataHandlerBase, IFileData
         // device.
         foreach (var eachGroup in Data.GroupData.Parameters)
         {
-            var groups = new ActiLumeWiredSceneData();
+            var sceneData = new ActiLumeWiredSceneData();
             {
-                groups.Level = eachGroup.DimLevel.Value;
-                // The dim behaviour value goes into the Channel field of the write record; the
-                // level and behaviour pair is kept per group, in list order.
-                groups.Channel = eachGroup.DimBehavior.Value;
+                sceneData.Level = eachGroup.DimLevel.Value;
+                // The level and behaviour pair is kept per group, in list order.
+                sceneData.DimBehavior = eachGroup.DimBehavior.Value;
             };
-            dataSource.Add(groups);
+            dataSource.Add(sceneData);
         }
 
         return dataSource;

@@ -140,7 +140,7 @@ internal class ActiLumeWiredSceneFeature : FeatureScript
                 queuedActions.Add(() => SetChannelParameters(newIndex, sceneNumber, node));
                 // Each command entry is followed by a read-back, so the table ends up with one row
                 // per channel, five in all, once the queue has run.
-                queuedActions.Add(() => RetrieveExistingPalette(node));
+                queuedActions.Add(() => RetrievePresetChannelSettings(node));
             }
 
             this.QueueActions(queuedActions, thisFeatKey, ReadWriteStatus.Read, node);
@@ -163,7 +163,7 @@ internal class ActiLumeWiredSceneFeature : FeatureScript
         {
             throw new ArgumentException(String.Format(Strings.ResourceText38, NUMBER_OF_CHANNELS));
         }
-        else if (sceneData.Any(d => d.Channel < 0 || d.Channel > 2))
+        else if (sceneData.Any(d => d.DimBehavior < 0 || d.DimBehavior > 2))
         {
             throw new ArgumentException(String.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, Strings.FeatureSet_DimBehaviorValueName, Strings.FeatureSet_DimBehaviorValueRange));
         }
@@ -236,12 +236,12 @@ internal class ActiLumeWiredSceneFeature : FeatureScript
     private void AddDataRow(ActiLumeWiredSceneData actiLumeWiredSceneData)
     {
         // Column order must match the constructor: dim behaviour first, then level.
-        this.FeatureData[FeatureSet.ActiLumeWiredScene.Values].Rows.Add(actiLumeWiredSceneData.Channel, actiLumeWiredSceneData.Level);
+        this.FeatureData[FeatureSet.ActiLumeWiredScene.Values].Rows.Add(actiLumeWiredSceneData.DimBehavior, actiLumeWiredSceneData.Level);
     }
 
-    private void RetrieveExistingPalette(NetworkNode node)
+    private void RetrievePresetChannelSettings(NetworkNode node)
     {
-        this.ReadMemoryBank(PRESET_CHANNEL_SETTINGS_MB, (Byte)ResourceLoader.GetInt(8), 1, this.WCPRExistingPaletteMB, node);
+        this.ReadMemoryBank(PRESET_CHANNEL_SETTINGS_MB, (Byte)ResourceLoader.GetInt(8), 1, this.ProcessPresetChannelSettings, node);
         
     }
 
@@ -255,11 +255,11 @@ internal class ActiLumeWiredSceneFeature : FeatureScript
 
         // Auto and ignore are written as the marker bytes 0xFE and 0xFF, and the level is
         // discarded; only manual mode writes the level byte itself.
-        if (actiLumeWiredSceneData.Channel == VM_DIM_BEHAVIOR_AUTO)
+        if (actiLumeWiredSceneData.DimBehavior == VM_DIM_BEHAVIOR_AUTO)
         {
             dimLevel = MB_DIM_BEHAVIOR_AUTO;
         }
-        else if (actiLumeWiredSceneData.Channel == VM_DIM_BEHAVIOR_IGNORE)
+        else if (actiLumeWiredSceneData.DimBehavior == VM_DIM_BEHAVIOR_IGNORE)
         {
             dimLevel = MB_DIM_BEHAVIOR_IGNORE;
         }
@@ -296,7 +296,7 @@ internal class ActiLumeWiredSceneFeature : FeatureScript
 
     #region Communication Manager Callbacks
 
-    private void WCPRExistingPaletteMB(CommunicationMessage message)
+    private void ProcessPresetChannelSettings(CommunicationMessage message)
     {
         // Only replies for the channel-settings address produce a row; a reply for any other
         // address is dropped and the read buffer is left untouched.
@@ -312,21 +312,21 @@ internal class ActiLumeWiredSceneFeature : FeatureScript
             // reported as 0; any other byte is taken as a manual level.
             case MB_DIM_BEHAVIOR_AUTO:
                 {
-                    _valuesReadBuffer.Channel = VM_DIM_BEHAVIOR_AUTO;
+                    _valuesReadBuffer.DimBehavior = VM_DIM_BEHAVIOR_AUTO;
                     _valuesReadBuffer.Level = 0;
                     break;
                 }
 
             case MB_DIM_BEHAVIOR_IGNORE:
                 {
-                    _valuesReadBuffer.Channel = VM_DIM_BEHAVIOR_IGNORE;
+                    _valuesReadBuffer.DimBehavior = VM_DIM_BEHAVIOR_IGNORE;
                     _valuesReadBuffer.Level = 0;
                     break;
                 }
 
             default:
                 {
-                    _valuesReadBuffer.Channel = VM_DIM_BEHAVIOR_MANUAL;
+                    _valuesReadBuffer.DimBehavior = VM_DIM_BEHAVIOR_MANUAL;
                     _valuesReadBuffer.Level = message.Data[0];
                     break;
                 }

@@ -13,7 +13,7 @@ namespace FeatureActiLume.Scripts
         /// <summary>
         /// Dim behavior of the group
         /// </summary>
-        internal int Channel { get; set; }
+        internal int DimBehavior { get; set; }
 
     }
 }
