@@ -194,13 +194,13 @@ class ActiLumeWirelessGeneralDataHandler : FeatureDataHandlerBase, IFileDataHand
     /// <RETURNS>Data to be sent to script</RETURNS>
     private ActiLumeWirelessGeneralData GetScriptData()
     {
-        ActiLumeWirelessGeneralData scripteData = new ActiLumeWirelessGeneralData();
-        scripteData.IrGroupAddress = Model.Mode.Value;
-        scripteData.Region = Model.IrChannel.Value;
-        scripteData.OccupancyModeOverride = Model.SetpointCorrectionFactor.Value;
-        scripteData.SetpointCorrectionFactor = Model.OccupancyModeOverride.Value;
-        scripteData.BurnInEnabled = Model.AvailableModes.Count > 0;
+        ActiLumeWirelessGeneralData scriptData = new ActiLumeWirelessGeneralData();
+        scriptData.Mode = Model.Mode.Value;
+        scriptData.IrChannel = Model.IrChannel.Value;
+        scriptData.SetpointCorrectionFactor = Model.SetpointCorrectionFactor.Value;
+        scriptData.OccupancyModeOverride = Model.OccupancyModeOverride.Value;
+        scriptData.HasAvailableModes = Model.AvailableModes.Count > 0;
 
-        return scripteData;
+        return scriptData;
     }
 }

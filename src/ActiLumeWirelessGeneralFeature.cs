@@ -118,13 +118,13 @@ internal class ActiLumeWirelessGeneralFeature : FeatureScript
         // and device are left untouched.
         if (generalData == null)
             throw new ArgumentNullException(nameof(generalData));
-        // The IR group address is only range-checked when burn-in is enabled in the record.
-        if (generalData.BurnInEnabled)
-            FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.IrGroupAddress), generalData.IrGroupAddress, 1, ResourceLoader.GetInt(33));
-        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.Region), generalData.Region, 0, ResourceLoader.GetInt(9));
-        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.OccupancyModeOverride), generalData.OccupancyModeOverride, ResourceLoader.GetInt(25), ResourceLoader.GetInt(21));
-        // The correction factor must be 0, 1 or 2.
-        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.SetpointCorrectionFactor), generalData.SetpointCorrectionFactor, 0, 2);
+        // The mode is only range-checked when the device lists available modes.
+        if (generalData.HasAvailableModes)
+            FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.Mode), generalData.Mode, 1, ResourceLoader.GetInt(33));
+        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.IrChannel), generalData.IrChannel, 0, ResourceLoader.GetInt(9));
+        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.SetpointCorrectionFactor), generalData.SetpointCorrectionFactor, ResourceLoader.GetInt(25), ResourceLoader.GetInt(21));
+        // The occupancy mode override must be 0, 1 or 2.
+        FeatureActiLumeUtility.ValidateValueIsWithinRange(nameof(generalData.OccupancyModeOverride), generalData.OccupancyModeOverride, 0, 2);
         // The values table is cleared because its row no longer matches the device once the write
         // starts.
         FeatureData[FeatureSet.ActiLumeWirelessGeneral.Values].Clear();
@@ -151,7 +151,7 @@ internal class ActiLumeWirelessGeneralFeature : FeatureScript
     {
         // Row values are added by position, so their order must match the column order the
         // constructor creates.
-        FeatureData[FeatureSet.ActiLumeWirelessGeneral.Values].Rows.Add(actiLumeWirelessGeneralData.ApplicationMode, actiLumeWirelessGeneralData.IrGroupAddress, actiLumeWirelessGeneralData.CalibratedSetpoint, actiLumeWirelessGeneralData.Region, actiLumeWirelessGeneralData.OccupancyModeOverride, actiLumeWirelessGeneralData.SetpointCorrectionFactor);
+        FeatureData[FeatureSet.ActiLumeWirelessGeneral.Values].Rows.Add(actiLumeWirelessGeneralData.Region, actiLumeWirelessGeneralData.Mode, actiLumeWirelessGeneralData.CalibratedSetpoint, actiLumeWirelessGeneralData.IrChannel, actiLumeWirelessGeneralData.SetpointCorrectionFactor, actiLumeWirelessGeneralData.OccupancyModeOverride);
     }
 
     protected void AddBurnInRow(bool burnIn)
@@ -206,10 +206,10 @@ internal class ActiLumeWirelessGeneralFeature : FeatureScript
         UnlockMemoryBank(FEATURE_MB, node);
 
         // Only four fields are written. The calibrated setpoint is not written by this method.
-        WriteMemoryBank(FEATURE_MB, APPLICATION_MODE, new[] { (byte)generalData.IrGroupAddress }, node);
-        WriteMemoryBank(FEATURE_MB, IR_GROUP_ADDR, new[] { (byte)generalData.Region }, node);
-        WriteMemoryBank(FEATURE_MB, SETPOINT_CORRECTION_FACTOR, new[] { (byte)generalData.OccupancyModeOverride }, node);
-        WriteMemoryBank(FEATURE_MB, OCCUPANCY_MODE_OVERRIDE, new[] { (byte)generalData.SetpointCorrectionFactor }, node);
+        WriteMemoryBank(FEATURE_MB, APPLICATION_MODE, new[] { (byte)generalData.Mode }, node);
+        WriteMemoryBank(FEATURE_MB, IR_GROUP_ADDR, new[] { (byte)generalData.IrChannel }, node);
+        WriteMemoryBank(FEATURE_MB, SETPOINT_CORRECTION_FACTOR, new[] { (byte)generalData.SetpointCorrectionFactor }, node);
+        WriteMemoryBank(FEATURE_MB, OCCUPANCY_MODE_OVERRIDE, new[] { (byte)generalData.OccupancyModeOverride }, node);
 
         byte[] data = new byte[] { 0x01 };
         // The settings command is sent after all bank writes, so the device receives it only once
@@ -254,30 +254,30 @@ internal class ActiLumeWirelessGeneralFeature : FeatureScript
         switch (addr)
         {
             case APPLICATION_MODE:
-                _generalDataReadBuffer.IrGroupAddress = message.Data[0];
+                _generalDataReadBuffer.Mode = message.Data[0];
                 return;
             case CALIBRATED_SETPOINT:
                 // The first byte is the high byte. For example, 0x01 0x2C gives 256 + 44 = 300.
                 _generalDataReadBuffer.CalibratedSetpoint = (message.Data[0] << 8) + message.Data[1];
                 return;
             case IR_GROUP_ADDR:
-                _generalDataReadBuffer.Region = message.Data[0];
+                _generalDataReadBuffer.IrChannel = message.Data[0];
                 return;
             case REGION:
-                _generalDataReadBuffer.ApplicationMode = message.Data[0];
+                _generalDataReadBuffer.Region = message.Data[0];
                 return;
         }
 
         if (addr == SETPOINT_CORRECTION_FACTOR)
         {
-            _generalDataReadBuffer.OccupancyModeOverride = message.Data[0];
+            _generalDataReadBuffer.SetpointCorrectionFactor = message.Data[0];
             return;
         }
 
         // This address is read last, so its reply finishes the buffer and adds the single row.
         if (addr == OCCUPANCY_MODE_OVERRIDE)
         {
-            _generalDataReadBuffer.SetpointCorrectionFactor = message.Data[0];
+            _generalDataReadBuffer.OccupancyModeOverride = message.Data[0];
             AddGeneralDataRow(_generalDataReadBuffer);
         }
     }

@@ -7,40 +7,22 @@ namespace FeatureActiLume.Scripts
     /// </summary>
     public class ActiLumeWirelessGeneralData
     {
-        private bool _burnInEnabled;
-        private int _applicationMode;
-        private int _irGroupAddress;
-        private int _calibratedSetpoint;
+        private bool _hasAvailableModes;
         private int _region;
-        private int _occupancyModeOverride;
+        private int _mode;
+        private int _calibratedSetpoint;
+        private int _irChannel;
         private int _setpointCorrectionFactor;
+        private int _occupancyModeOverride;
 
         /// <summary>
-        /// Used only to decide whether the IR group address is range-checked. It is not written to
-        /// the device by the general-data write.
+        /// Whether the device lists modes; used only to decide whether the mode is range-checked.
+        /// It is not written to the device by the general-data write.
         /// </summary>
-        internal bool BurnInEnabled
+        internal bool HasAvailableModes
         {
-            get { return _burnInEnabled; }
-            set { _burnInEnabled = value; }
-        }
-
-        internal int ApplicationMode
-        {
-            get { return _applicationMode; }
-            set { _applicationMode = value; }
-        }
-
-        internal int IrGroupAddress
-        {
-            get { return _irGroupAddress; }
-            set { _irGroupAddress = value; }
-        }
-
-        internal int CalibratedSetpoint
-        {
-            get { return _calibratedSetpoint; }
-            set { _calibratedSetpoint = value; }
+            get { return _hasAvailableModes; }
+            set { _hasAvailableModes = value; }
         }
 
         internal int Region
@@ -49,16 +31,34 @@ namespace FeatureActiLume.Scripts
             set { _region = value; }
         }
 
-        internal int OccupancyModeOverride
+        internal int Mode
         {
-            get { return _occupancyModeOverride; }
-            set { _occupancyModeOverride = value; }
+            get { return _mode; }
+            set { _mode = value; }
+        }
+
+        internal int CalibratedSetpoint
+        {
+            get { return _calibratedSetpoint; }
+            set { _calibratedSetpoint = value; }
+        }
+
+        internal int IrChannel
+        {
+            get { return _irChannel; }
+            set { _irChannel = value; }
         }
 
         internal int SetpointCorrectionFactor
         {
             get { return _setpointCorrectionFactor; }
             set { _setpointCorrectionFactor = value; }
+        }
+
+        internal int OccupancyModeOverride
+        {
+            get { return _occupancyModeOverride; }
+            set { _occupancyModeOverride = value; }
         }
     }
 }
