@@ -180,8 +180,8 @@ internal class ActiLumeWirelessModeDataHandler : FeatureDataHandlerBase, IFileDa
 
         // Each queue call runs inside ExecuteReadWriteFunction under its own feature name. Results
         // arrive through HandleFeatureDataReceived, which fills TempModel and not Model.
-        ExecuteReadWriteFunction(() => modeScript.QueueModeNumber(this.Model.Mode, ReadNode), FeatureSet.ActiLumeWirelessMode.GeneralValues);
-        ExecuteReadWriteFunction(() => modeScript.QueueGroupModeNumber(this.Model.Mode, ReadNode), FeatureSet.ActiLumeWirelessMode.GroupValues);
+        ExecuteReadWriteFunction(() => modeScript.QueueGeneralDataRead(this.Model.Mode, ReadNode), FeatureSet.ActiLumeWirelessMode.GeneralValues);
+        ExecuteReadWriteFunction(() => modeScript.QueueGroupDataRead(this.Model.Mode, ReadNode), FeatureSet.ActiLumeWirelessMode.GroupValues);
     }
 
     /// <summary>
@@ -255,21 +255,21 @@ internal class ActiLumeWirelessModeDataHandler : FeatureDataHandlerBase, IFileDa
 
     /// <summary>
     /// The values follow the same order as the general table columns: hold, prolong (or the 0xff
-    /// marker), background level, light status, setpoint. ModeFlag is set only when there is a
+    /// marker), background level, light status, setpoint. RetentionTime is set only when there is a
     /// retention time; otherwise it keeps its default.
     /// </summary>
     ActiLumeWirelessModeGeneralData GetGeneralData()
     {
         var generalData = new ActiLumeWirelessModeGeneralData
         {
-            ModeNumber = this.Model.HoldTimer.Value,
-            ModeGroup = (this.Model.ProlongTimeInfinite.Value ? PROLONG_TIME_INFINITE_VALUE : this.Model.ProlongTimer.Value),
-            ModeRange = this.Model.ProlongTimeBackgroundLevel.Value,
-            ModeSetpoint = this.Model.LightStatus.Value,
-            ModeTimeout = this.Model.CalibratedSetpoint.Value,
+            HoldTimer = this.Model.HoldTimer.Value,
+            ProlongTimer = (this.Model.ProlongTimeInfinite.Value ? PROLONG_TIME_INFINITE_VALUE : this.Model.ProlongTimer.Value),
+            ProlongTimeBackgroundLevel = this.Model.ProlongTimeBackgroundLevel.Value,
+            LightStatus = this.Model.LightStatus.Value,
+            CalibratedSetpoint = this.Model.CalibratedSetpoint.Value,
         };
 
-        if (this.Model.HasRetentionTime) { generalData.ModeFlag = this.Model.RetentionTime.Value; }
+        if (this.Model.HasRetentionTime) { generalData.RetentionTime = this.Model.RetentionTime.Value; }
 
         return generalData;
     }
@@ -281,7 +281,7 @@ internal class ActiLumeWirelessModeDataHandler : FeatureDataHandlerBase, IFileDa
         {
             var p = new FeatureActiLume.Scripts.ActiLumeWirelessModeGroupData()
             {
-                GroupId = g.OccupancyMode.Value,
+                OccupancyMode = g.OccupancyMode.Value,
             };
 
             data.Add(p);

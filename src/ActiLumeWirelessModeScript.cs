@@ -75,7 +75,7 @@ class ActiLumeWirelessModeScript : FeatureScript
     #region GettersSetters
 
     #region Getters
-    internal void QueueModeNumber(int modeNumber, NetworkNode node)
+    internal void QueueGeneralDataRead(int modeNumber, NetworkNode node)
     {
         // The table and the read buffer are reset before queueing, so stale rows or fields from an
         // earlier read are not mixed into this one.
@@ -92,7 +92,7 @@ class ActiLumeWirelessModeScript : FeatureScript
     }
 
 
-    internal void QueueGroupModeNumber(int modeNumber, NetworkNode node)
+    internal void QueueGroupDataRead(int modeNumber, NetworkNode node)
     {
 
         // The group table is cleared and a fresh buffer is created, for the same reason as on the
@@ -119,12 +119,12 @@ class ActiLumeWirelessModeScript : FeatureScript
         if (generalData == null)
             throw new ArgumentNullException("actiLumeGeneralData");
 
-        FeatureActiLumeUtility.ValidateValueIsWithinRange("Hold Timer", generalData.ModeNumber, 0, ResourceLoader.GetInt(22));
-        FeatureActiLumeUtility.ValidateValueIsWithinRange("Light Status On Power Up", generalData.ModeSetpoint, 0, 1);
-        FeatureActiLumeUtility.ValidateValueIsWithinRange("Prolong Time Background Lvl", generalData.ModeRange, 0, ResourceLoader.GetInt(21));
-        FeatureActiLumeUtility.ValidateValueIsWithinRange("Calibrated Setpoint", generalData.ModeTimeout, 0, ResourceLoader.GetInt(19));
+        FeatureActiLumeUtility.ValidateValueIsWithinRange("Hold Timer", generalData.HoldTimer, 0, ResourceLoader.GetInt(22));
+        FeatureActiLumeUtility.ValidateValueIsWithinRange("Light Status On Power Up", generalData.LightStatus, 0, 1);
+        FeatureActiLumeUtility.ValidateValueIsWithinRange("Prolong Time Background Lvl", generalData.ProlongTimeBackgroundLevel, 0, ResourceLoader.GetInt(21));
+        FeatureActiLumeUtility.ValidateValueIsWithinRange("Calibrated Setpoint", generalData.CalibratedSetpoint, 0, ResourceLoader.GetInt(19));
 
-        int prolongTime = generalData.ModeGroup;
+        int prolongTime = generalData.ProlongTimer;
         // Prolong time is accepted in 0..GetInt(23), or when it exactly equals GetInt(20). Any
         // other value up to GetInt(20) is rejected.
         if (prolongTime < 0 || prolongTime > ResourceLoader.GetInt(20) || (prolongTime > ResourceLoader.GetInt(23) && prolongTime != ResourceLoader.GetInt(20)))
@@ -152,7 +152,7 @@ class ActiLumeWirelessModeScript : FeatureScript
             throw new ArgumentException(String.Format(Strings.ResourceText23, NUMBER_OF_CHANNELS * NUMBER_OF_CHANNELS));
         for(int i = 0; i < NUMBER_OF_CHANNELS * NUMBER_OF_CHANNELS; i += NUMBER_OF_CHANNELS)
         {
-            if (groupData[i].GroupId < 0 || groupData[i].GroupId > 4)
+            if (groupData[i].OccupancyMode < 0 || groupData[i].OccupancyMode > 4)
                 throw new ArgumentException(String.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, "Group Occupancy Mode ", "0 to 4"));
         }
 
@@ -191,17 +191,17 @@ class ActiLumeWirelessModeScript : FeatureScript
     {
         // Convert.ToUInt16 throws an OverflowException for values outside 0..65535, so an
         // out-of-range setpoint never reaches the device.
-        byte[] ba = BitConverter.GetBytes(Convert.ToUInt16(generalData.ModeTimeout));
+        byte[] calibratedSetpoint = BitConverter.GetBytes(Convert.ToUInt16(generalData.CalibratedSetpoint));
         // The device stores the value big-endian, to match the parse in ParseGeneralMessage. For
         // example, 300 is written as {0x01, 0x2C}.
-        if (BitConverter.IsLittleEndian) { Array.Reverse(ba); }
+        if (BitConverter.IsLittleEndian) { Array.Reverse(calibratedSetpoint); }
         // The single-byte fields are cast, not converted, so only the low byte of each value is
         // sent. Their limits come from the checks in QueueGeneralData.
-        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, HOLD_TIME, new byte[1] { (byte)generalData.ModeNumber }, node);
-        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, PROLONG_TIME, new byte[1] { (byte)generalData.ModeGroup }, node);
-        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, POWER_UP, new byte[1] { (byte)generalData.ModeSetpoint }, node);
-        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, BACKGROUND_LEVEL, new byte[1] { (byte)generalData.ModeRange }, node);
-        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, TASK_LEVEL, ba, node);
+        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, HOLD_TIME, new byte[1] { (byte)generalData.HoldTimer }, node);
+        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, PROLONG_TIME, new byte[1] { (byte)generalData.ProlongTimer }, node);
+        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, POWER_UP, new byte[1] { (byte)generalData.LightStatus }, node);
+        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, BACKGROUND_LEVEL, new byte[1] { (byte)generalData.ProlongTimeBackgroundLevel }, node);
+        WriteMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, TASK_LEVEL, calibratedSetpoint, node);
     }
 
     #endregion  
@@ -213,23 +213,23 @@ class ActiLumeWirelessModeScript : FeatureScript
 		switch (message.Addr)
         {
 			case HOLD_TIME:
-				GeneralDataReadBuffer.ModeNumber = message.Data[0]; 
+				GeneralDataReadBuffer.HoldTimer = message.Data[0]; 
                 return;
 			case PROLONG_TIME:
-				GeneralDataReadBuffer.ModeGroup = message.Data[0]; 
+				GeneralDataReadBuffer.ProlongTimer = message.Data[0]; 
                 return;
             case POWER_UP:
                 // Only bit 0 of the power-up byte is kept, so the result is always 0 or 1.
-                GeneralDataReadBuffer.ModeSetpoint = message.Data[0] & 0x01;
+                GeneralDataReadBuffer.LightStatus = message.Data[0] & 0x01;
                 return;
             case BACKGROUND_LEVEL:
-                GeneralDataReadBuffer.ModeRange = message.Data[0];
+                GeneralDataReadBuffer.ProlongTimeBackgroundLevel = message.Data[0];
                 return;
             case TASK_LEVEL:
                 // TASK_LEVEL is two bytes, most significant first. For example, Data {0x01, 0x2C}
                 // gives 300. It is the last field read, so this is where the finished buffer
                 // becomes a table row.
-                GeneralDataReadBuffer.ModeTimeout = (message.Data[0] << 8) + message.Data[1];
+                GeneralDataReadBuffer.CalibratedSetpoint = (message.Data[0] << 8) + message.Data[1];
                 AddGeneralValueRow(GeneralDataReadBuffer);
                 return;
         }
@@ -238,16 +238,16 @@ class ActiLumeWirelessModeScript : FeatureScript
 	internal virtual void AddGeneralValueRow(ActiLumeWirelessModeGeneralData actiLumeModeGeneralData)
     {
         FeatureData[FeatureSet.ActiLumeWirelessMode.GeneralValues].Rows.Add(new Object[] {
-            actiLumeModeGeneralData.ModeNumber,
-            actiLumeModeGeneralData.ModeGroup,
-            actiLumeModeGeneralData.ModeSetpoint,
-            actiLumeModeGeneralData.ModeRange,
-            actiLumeModeGeneralData.ModeTimeout });
+            actiLumeModeGeneralData.HoldTimer,
+            actiLumeModeGeneralData.ProlongTimer,
+            actiLumeModeGeneralData.LightStatus,
+            actiLumeModeGeneralData.ProlongTimeBackgroundLevel,
+            actiLumeModeGeneralData.CalibratedSetpoint });
     }
 
     private void AddActiLumeApplicationModeChannelSettingsToDataTable(ActiLumeWirelessModeGroupData actiLumeModeGroupData)
     {
-        FeatureData[FeatureSet.ActiLumeWirelessMode.GroupValues].Rows.Add(new Object[] {actiLumeModeGroupData.GroupId });
+        FeatureData[FeatureSet.ActiLumeWirelessMode.GroupValues].Rows.Add(new Object[] {actiLumeModeGroupData.OccupancyMode });
     }
     #endregion
 
@@ -255,7 +255,7 @@ class ActiLumeWirelessModeScript : FeatureScript
 
     private void ReadActiLumeApplicationModeChannelSettings(NetworkNode node)
     {
-		ReadMemoryBank(0x6441, 0x04, 0x01, AddActiLumeApplicationModeChannelSettingsToDataTable, node);
+		ReadMemoryBank(CONTROLS_APPLICATION_MODE_CHANNEL_SETTINGS_MB, BASIC_CONTROL_CONFIGURATION, 0x01, AddActiLumeApplicationModeChannelSettingsToDataTable, node);
 	}
 
     private void SetActiLumeApplicationModeSettings(ActiLumeWirelessModeGeneralData generalData, int modeNumber, NetworkNode node)
@@ -282,13 +282,13 @@ class ActiLumeWirelessModeScript : FeatureScript
         if (channel > NUMBER_OF_CHANNELS)
             throw new InvalidOperationException(Strings.ResourceText88);
 
-        byte groupByte = (byte)groupData.GroupId;
+        byte occupancyMode = (byte)groupData.OccupancyMode;
 
         // The unlock, write, command and lock sequence is the same as for the general settings, on
         // the channel bank.
         this.UnlockMemoryBank(CONTROLS_APPLICATION_MODE_CHANNEL_SETTINGS_MB, node);
        
-        WriteMemoryBank(CONTROLS_APPLICATION_MODE_CHANNEL_SETTINGS_MB, 0x04, new byte[1] { groupByte }, node);
+        WriteMemoryBank(CONTROLS_APPLICATION_MODE_CHANNEL_SETTINGS_MB, BASIC_CONTROL_CONFIGURATION, new byte[1] { occupancyMode }, node);
 
         byte[] data = new byte[3] { (byte)channel, (byte)modeNumber, (byte)0x01 };
         this.WriteCommandEntry(CONTROLS_COMMAND_ENTRY_MB, APPLICATION_MODE_CHANNEL_SETTINGS_CMD, data, node, true);
@@ -303,9 +303,9 @@ class ActiLumeWirelessModeScript : FeatureScript
         // Replies for any other address are ignored and leave the buffer untouched.
         if (message.Addr != GROUP_OCCUPANCY_MODE)
             return;
-        // The three low bits of the stored byte are kept as the group id, so every value 0..4
-        // that the group write accepts reads back unchanged.
-        _groupDataReadBuffer.GroupId = message.Data[0] & 0x07;
+        // The three low bits of the stored byte are kept as the occupancy mode, so every value
+        // 0..4 that the group write accepts reads back unchanged.
+        _groupDataReadBuffer.OccupancyMode = message.Data[0] & 0x07;
 
         switch (message.Addr)
         {

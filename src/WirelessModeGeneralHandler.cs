@@ -11,7 +11,7 @@ using FeatureGenerics.ViewModel;
 
 /// <summary>
 /// Handler for the wireless-mode general settings. On top of the base handler's general memory it
-/// reads and writes one mode-flag byte in a separate memory bank.
+/// reads and writes the retention time byte in a separate memory bank.
 /// </summary>
 internal class WirelessModeGeneralHandler : ActiLumeWirelessModeScript
 {
@@ -28,7 +28,7 @@ internal class WirelessModeGeneralHandler : ActiLumeWirelessModeScript
     
     internal override void ReadGeneralMemory(NetworkNode node)
     {
-        // The mode-flag bank is read first, then the base general memory. Replies from both reads
+        // The retention time bank is read first, then the base general memory. Replies from both reads
         // arrive through ParseGeneralMessage.
         ReadMemoryBank((UInt16)ResourceLoader.GetInt(68), (byte)ResourceLoader.GetInt(3), (byte)ResourceLoader.GetInt(2), ParseGeneralMessage, node);
         
@@ -37,12 +37,12 @@ internal class WirelessModeGeneralHandler : ActiLumeWirelessModeScript
     
     internal override void ParseGeneralMessage(CommunicationMessage message)
     {
-        // Only a reply at the mode-flag address is handled here. Any other address goes to the
+        // Only a reply at the retention time address is handled here. Any other address goes to the
         // base parser, so the base fields are still filled.
         if (message.Addr == ResourceLoader.GetInt(3))
         {
             // Only the first data byte is used, whatever length the reply carries.
-            GeneralDataReadBuffer.ModeFlag = message.Data[0];
+            GeneralDataReadBuffer.RetentionTime = message.Data[0];
         }
         else
         {
@@ -59,7 +59,7 @@ internal class WirelessModeGeneralHandler : ActiLumeWirelessModeScript
         var data = new byte[ResourceLoader.GetInt(2)];
         // Only byte 0 is set. Any further bytes in the buffer stay zero and are written to the
         // device as zero.
-        data[0] = (byte)generalData.ModeFlag;
+        data[0] = (byte)generalData.RetentionTime;
         WriteMemoryBank(banknum, addr, data, node);
          
         base.WriteGeneralMemory(generalData, node);
@@ -70,7 +70,7 @@ internal class WirelessModeGeneralHandler : ActiLumeWirelessModeScript
         var rows = FeatureData[FeatureSet.ActiLumeWirelessMode.GeneralValues].Rows;
         // Values are matched to columns by position, so this order must follow the column order of
         // the table.
-        rows.Add(actiLumeModeGeneralData.ModeNumber, actiLumeModeGeneralData.ModeGroup, actiLumeModeGeneralData.ModeSetpoint, actiLumeModeGeneralData.ModeRange, actiLumeModeGeneralData.ModeTimeout, actiLumeModeGeneralData.ModeFlag);
+        rows.Add(actiLumeModeGeneralData.HoldTimer, actiLumeModeGeneralData.ProlongTimer, actiLumeModeGeneralData.LightStatus, actiLumeModeGeneralData.ProlongTimeBackgroundLevel, actiLumeModeGeneralData.CalibratedSetpoint, actiLumeModeGeneralData.RetentionTime);
          
     }
 }

@@ -1,52 +1,52 @@
 namespace FeatureActiLume.Scripts
 {
     /// <summary>
-    /// Plain holder for one mode's number, group, setpoint, range, timeout and flag. It is public,
-    /// but its setters are internal, so only this assembly can fill it.
+    /// Plain holder for one mode's general settings. It is public, but its setters are internal,
+    /// so only this assembly can fill it.
     /// </summary>
     public class ActiLumeWirelessModeGeneralData
     {
-        private int _modeNumber;
-        private int _modeGroup;
-        private int _modeSetpoint;
-        private int _modeRange;
-        private int _modeTimeout;
-        private int _modeFlag;
+        private int _holdTimer;
+        private int _prolongTimer;
+        private int _lightStatus;
+        private int _prolongTimeBackgroundLevel;
+        private int _calibratedSetpoint;
+        private int _retentionTime;
 
-        internal int ModeNumber
+        internal int HoldTimer
         {
-            get { return _modeNumber; }
-            set { _modeNumber = value; }
+            get { return _holdTimer; }
+            set { _holdTimer = value; }
         }
 
-        internal int ModeGroup
+        internal int ProlongTimer
         {
-            get { return _modeGroup; }
-            set { _modeGroup = value; }
+            get { return _prolongTimer; }
+            set { _prolongTimer = value; }
         }
 
-        internal int ModeSetpoint
+        internal int LightStatus
         {
-            get { return _modeSetpoint; }
-            set { _modeSetpoint = value; }
+            get { return _lightStatus; }
+            set { _lightStatus = value; }
         }
 
-        internal int ModeRange
+        internal int ProlongTimeBackgroundLevel
         {
-            get { return _modeRange; }
-            set { _modeRange = value; }
+            get { return _prolongTimeBackgroundLevel; }
+            set { _prolongTimeBackgroundLevel = value; }
         }
 
-        internal int ModeTimeout
+        internal int CalibratedSetpoint
         {
-            get { return _modeTimeout; }
-            set { _modeTimeout = value; }
+            get { return _calibratedSetpoint; }
+            set { _calibratedSetpoint = value; }
         }
 
-        internal int ModeFlag
+        internal int RetentionTime
         {
-            get { return _modeFlag; }
-            set { _modeFlag = value; }
+            get { return _retentionTime; }
+            set { _retentionTime = value; }
         }
     }
 }

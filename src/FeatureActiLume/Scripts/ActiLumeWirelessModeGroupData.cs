@@ -1,16 +1,16 @@
 namespace FeatureActiLume.Scripts
 {
     /// <summary>
-    /// Holds one group id. Outside this assembly it can be passed around but not set.
+    /// Holds one group's occupancy mode. Outside this assembly it can be passed around but not set.
     /// </summary>
     public class ActiLumeWirelessModeGroupData
     {
-        private int _groupId;
+        private int _occupancyMode;
 
-        internal int GroupId
+        internal int OccupancyMode
         {
-            get { return _groupId; }
-            set { _groupId = value; }
+            get { return _occupancyMode; }
+            set { _occupancyMode = value; }
         }
     }
 }
