@@ -15,10 +15,10 @@ internal static class ActiLumeNodeBinder
         if (model == null)
             throw new ArgumentException(FeatureGenerics.FeatureGenericStrings.Validator_ViewModelIsNull);
 
-        if (!(model is ActiLumeModeViewModelData portModel))
+        if (!(model is ActiLumeModeViewModelData modeModel))
             throw new InvalidCastException("Invalid model has been set");
 
-        ApplyToNetworkNode(portModel, networkNode);
+        ApplyToNetworkNode(modeModel, networkNode);
     }
 
     private static void ApplyToNetworkNode(ActiLumeModeViewModelData model, NetworkNode networkNode)

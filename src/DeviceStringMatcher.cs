@@ -16,11 +16,11 @@ internal class DeviceStringMatcher
     #region Methods
 
     /// <summary>
-    /// The MatchesPrimaryKey.
+    /// Whether the device string names the DaliZentevik variant.
     /// </summary>
     /// <param name="value">The value<see cref="string"/>.</param>
     /// <returns>The <see cref="bool"/>.</returns>
-    protected static bool MatchesPrimaryKey(string value)
+    protected static bool MatchesDaliZentevik(string value)
     {
         // The first two keys return the loaded flag instead of true, so their match can be
         // switched per resource set. String == compares ordinally and case-sensitively, and a null
@@ -35,13 +35,13 @@ internal class DeviceStringMatcher
     }
 
     /// <summary>
-    /// The MatchesSecondaryKey.
+    /// Whether the device string names the DaliOem variant.
     /// </summary>
     /// <param name="value">The value<see cref="string"/>.</param>
     /// <returns>The <see cref="bool"/>.</returns>
-    protected static bool MatchesSecondaryKey(string value)
+    protected static bool MatchesDaliOem(string value)
     {
-        // This uses the same gated-then-exact pattern as MatchesPrimaryKey, with one gated key.
+        // This uses the same gated-then-exact pattern as MatchesDaliZentevik, with one gated key.
         if (value == StringDecoder.Decode(27786))
         {
             return ResourceLoader.GetInt(2) != 0;
@@ -51,11 +51,11 @@ internal class DeviceStringMatcher
     }
 
     /// <summary>
-    /// The MatchesTertiaryKey.
+    /// Whether the device string names the OneToTenVZentevik variant.
     /// </summary>
     /// <param name="value">The value<see cref="string"/>.</param>
     /// <returns>The <see cref="bool"/>.</returns>
-    protected static bool MatchesTertiaryKey(string value)
+    protected static bool MatchesOneToTenVZentevik(string value)
     {
         if (value == StringDecoder.Decode(27730) || value == StringDecoder.Decode(27726))
         {

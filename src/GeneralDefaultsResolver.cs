@@ -16,23 +16,23 @@ internal class GeneralDefaultsResolver : DeviceStringMatcher
         VersionParser.ParseVersion(firmwareVersion, out var firmwareVersionMajor, out var firmwareVersionMinor, out var firmwareVersionMicro);
 
         // The key checks run in this order and the first match wins, so a device string matching
-        // more than one key gets the primary variant's defaults.
-        if (MatchesPrimaryKey(llc))
+        // more than one key gets the DaliZentevik variant's defaults.
+        if (MatchesDaliZentevik(llc))
         {
             return GetActiLumeWirelessGeneralDaliZentevikDefaults(firmwareVersionMajor, firmwareVersionMinor, firmwareVersionMicro);
         }
 
-        if (MatchesSecondaryKey(llc))
+        if (MatchesDaliOem(llc))
         {
             return GetActiLumeWirelessGeneralDaliOemDefaults(firmwareVersionMajor, firmwareVersionMinor, firmwareVersionMicro);
         }
 
-        if (MatchesTertiaryKey(llc))
+        if (MatchesOneToTenVZentevik(llc))
         {
             return GetActiLumeWirelessGeneralOneToTenVZentevikDefaults(firmwareVersionMajor, firmwareVersionMinor, firmwareVersionMicro);
         }
 
-        // Any device string that matches none of the keys falls back to the primary variant's
+        // Any device string that matches none of the keys falls back to the DaliZentevik variant's
         // defaults for the 4_1_2 set.
         return new ActiLumeWirelessGeneralDaliZentevikDefaults_4_1_2();
     }

@@ -17,22 +17,22 @@ internal class ModeDefaultsResolver : DeviceStringMatcher
 
         // The keys are checked in the same order as the general resolver, so a device gets general
         // and mode defaults from the same variant.
-        if (MatchesPrimaryKey(llc))
+        if (MatchesDaliZentevik(llc))
         {
             return GetActiLumeWirelessModeDaliZentevikDefaults(firmwareVersionMajor, firmwareVersionMinor, firmwareVersionMicro);
         }
 
-        if (MatchesSecondaryKey(llc))
+        if (MatchesDaliOem(llc))
         {
             return GetActiLumeWirelessModeDaliOemDefaults(firmwareVersionMajor, firmwareVersionMinor, firmwareVersionMicro);
         }
 
-        if (MatchesTertiaryKey(llc))
+        if (MatchesOneToTenVZentevik(llc))
         {
             return GetActiLumeWirelessModeOneToTenVZentevikDefaults(firmwareVersionMajor, firmwareVersionMinor, firmwareVersionMicro);
         }
 
-        // A device string matching none of the keys falls back to the primary variant's 4_1_2 mode
+        // A device string matching none of the keys falls back to the DaliZentevik variant's 4_1_2 mode
         // table.
         return new ActiLumeWirelessModeDaliZentevikDefaults_4_1_2();
     }

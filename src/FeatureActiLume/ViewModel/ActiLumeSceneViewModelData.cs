@@ -87,7 +87,7 @@ namespace FeatureActiLume.ViewModel
 
             if (compareConfiguration)
             {
-                ActiLumeSceneGroupData other2;
+                ActiLumeSceneGroupData otherGroup;
 
                 // A count mismatch or too few groups ends the comparison as unequal, which also
                 // keeps the indexing below in range.
@@ -103,11 +103,11 @@ namespace FeatureActiLume.ViewModel
                 int i = 0;
                 while (i < numberOfGroups)
                 {
-                    ActiLumeSceneGroupData other3 = GroupData.Parameters[i];
-                    other2 = otherToBeCompared.GroupData.Parameters[i];
-                    isSame &= other3.EnableDaylight.Equals(other2.EnableDaylight);
-                    isSame &= other3.DimLevel.Equals(other2.DimLevel);
-                    isSame &= other3.OverrideDaylight.Equals(other2.OverrideDaylight);
+                    ActiLumeSceneGroupData thisGroup = GroupData.Parameters[i];
+                    otherGroup = otherToBeCompared.GroupData.Parameters[i];
+                    isSame &= thisGroup.EnableDaylight.Equals(otherGroup.EnableDaylight);
+                    isSame &= thisGroup.DimLevel.Equals(otherGroup.DimLevel);
+                    isSame &= thisGroup.OverrideDaylight.Equals(otherGroup.OverrideDaylight);
                     ++i;
                 }
             }

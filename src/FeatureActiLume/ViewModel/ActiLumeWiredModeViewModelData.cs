@@ -221,7 +221,7 @@ namespace FeatureActiLume.ViewModel
             result = result && (this.GraceFading.Equals(model.GraceFading));
 
             if (compareConfiguration)
-                result = result && this.ContainsStaticDefaultValue(model);
+                result = result && this.ConfigurationEquals(model);
 
             return result;
         }
@@ -366,7 +366,7 @@ namespace FeatureActiLume.ViewModel
             this.RetentionTime.Value = deviceDefaults.GetRetentionTime(_mode);
         }
 
-        private bool ContainsStaticDefaultValue(ActiLumeWiredModeViewModelData viewModel)
+        private bool ConfigurationEquals(ActiLumeWiredModeViewModelData viewModel)
         {
             // ProlongTimer is left out of the bulk comparison because its value is irrelevant
             // while the prolong time is infinite. In that case only the infinite flag has to
@@ -380,7 +380,7 @@ namespace FeatureActiLume.ViewModel
 
             // The comparisons are chained with &&, so once one fails the later ones are skipped.
             // The overall result stays false.
-            result = result && _AreAllGroupParametersEqual(viewModel);
+            result = result && AreAllGroupParametersEqual(viewModel);
 
             // Grace, retention and mode-based linking only have ranges when full functionality is
             // on, so they only count for the configuration comparison then.
@@ -408,7 +408,7 @@ namespace FeatureActiLume.ViewModel
             return result;
         }
 
-        private bool _AreAllGroupParametersEqual(ActiLumeWiredModeViewModelData viewModel)
+        private bool AreAllGroupParametersEqual(ActiLumeWiredModeViewModelData viewModel)
         {
             int groups = this.GroupData.Parameters.Count;
             int viewModelGroups = viewModel.GroupData.Parameters.Count;

@@ -46,10 +46,10 @@ namespace FeatureActiLume.ViewModel
 
             //default values will be get from ViewModelDefaults
 
-            var IrChannels = FeatureActiLume.ViewModelDefaults.ActiLumeWirelessGeneralViewModelDefaults.IrChannels;
-            ((Parameter<int>)Parameters[ParameterKeys.IrChannelKey]).Min = IrChannels.Keys.Min();
-            ((Parameter<int>)Parameters[ParameterKeys.IrChannelKey]).Max = IrChannels.Keys.Max();
-            ((Parameter<int>)Parameters[ParameterKeys.IrChannelKey]).Value = IrChannels.Keys.Min();
+            var irChannels = FeatureActiLume.ViewModelDefaults.ActiLumeWirelessGeneralViewModelDefaults.IrChannels;
+            ((Parameter<int>)Parameters[ParameterKeys.IrChannelKey]).Min = irChannels.Keys.Min();
+            ((Parameter<int>)Parameters[ParameterKeys.IrChannelKey]).Max = irChannels.Keys.Max();
+            ((Parameter<int>)Parameters[ParameterKeys.IrChannelKey]).Value = irChannels.Keys.Min();
 
             ((Parameter<int>)Parameters[ParameterKeys.RegionKey]).Min = FeatureActiLume.ViewModelDefaults.ActiLumeWirelessGeneralViewModelDefaults.MinRegion;
             ((Parameter<int>)Parameters[ParameterKeys.RegionKey]).Max = FeatureActiLume.ViewModelDefaults.ActiLumeWirelessGeneralViewModelDefaults.MaxRegion;
@@ -59,7 +59,7 @@ namespace FeatureActiLume.ViewModel
             ((Parameter<int>)Parameters[ParameterKeys.CalibratedSetpointKey]).Max = FeatureActiLume.ViewModelDefaults.ActiLumeWirelessGeneralViewModelDefaults.MaxCalibratedSetpoint;
             ((Parameter<int>)Parameters[ParameterKeys.CalibratedSetpointKey]).Value = FeatureActiLume.ViewModelDefaults.ActiLumeWirelessGeneralViewModelDefaults.CalibratedSetpoint;
 
-            ((Parameter<int>) Parameters[ParameterKeys.IrChannelKey]).Value = IrChannels.Keys.Min();
+            ((Parameter<int>) Parameters[ParameterKeys.IrChannelKey]).Value = irChannels.Keys.Min();
 
             ((Parameter<int>) Parameters[ParameterKeys.SetpointCorrectionFactorKey]).Min = FeatureActiLume.ViewModelDefaults.ActiLumeWirelessGeneralViewModelDefaults.MinSetpointCorrectionFactor;
             ((Parameter<int>)Parameters[ParameterKeys.SetpointCorrectionFactorKey]).Max = FeatureActiLume.ViewModelDefaults.ActiLumeWirelessGeneralViewModelDefaults.MaxSetpointCorrectionFactor;
@@ -67,10 +67,10 @@ namespace FeatureActiLume.ViewModel
 
             // Min and Max are the lowest and highest keys, so a gap in the keys is still inside
             // the range; an empty dictionary makes Min() throw.
-            var value = FeatureActiLume.ViewModelDefaults.ActiLumeWirelessGeneralViewModelDefaults.OccupancyModeOverrideValues;
-            ((Parameter<int>)Parameters[ParameterKeys.OccupancyModeOverrideKey]).Min = value.Keys.Min();
-            ((Parameter<int>)Parameters[ParameterKeys.OccupancyModeOverrideKey]).Max = value.Keys.Max();
-            ((Parameter<int>)Parameters[ParameterKeys.OccupancyModeOverrideKey]).Value = value.Keys.Min();
+            var occupancyModeOverrideValues = FeatureActiLume.ViewModelDefaults.ActiLumeWirelessGeneralViewModelDefaults.OccupancyModeOverrideValues;
+            ((Parameter<int>)Parameters[ParameterKeys.OccupancyModeOverrideKey]).Min = occupancyModeOverrideValues.Keys.Min();
+            ((Parameter<int>)Parameters[ParameterKeys.OccupancyModeOverrideKey]).Max = occupancyModeOverrideValues.Keys.Max();
+            ((Parameter<int>)Parameters[ParameterKeys.OccupancyModeOverrideKey]).Value = occupancyModeOverrideValues.Keys.Min();
             ((Parameter<bool>)Parameters[ParameterKeys.BurnInKey]).Value = FeatureActiLume.ViewModelDefaults.ActiLumeWirelessGeneralViewModelDefaults.BurnIn;
         }
 
