@@ -57,8 +57,7 @@ internal class ActiLumeGeneralHandler : FeatureDataHandlerBase, IFileDataHandler
         if (!Model.IsValid)
         {
             string errorMessage = String.Format(FeatureGenericStrings.DataHandler_Error_FeatureDataIsInvalid, FeatureId);
-            string infoMessage = null;
-            InvokeErrorMessage(errorMessage, infoMessage);
+            InvokeErrorMessage(errorMessage, null);
             return featureData;
         }
 
@@ -78,8 +77,7 @@ internal class ActiLumeGeneralHandler : FeatureDataHandlerBase, IFileDataHandler
         if (!data.ItemData.ContainsKey(FeatureSet.ActiLumeGeneral.Values))
         {
             var errorMessage = String.Format(FeatureGenericStrings.DataHandler_Error_WhileLoadingFeatureValues, FeatureId);
-            string infoMessage = null;
-            InvokeErrorMessage(errorMessage, infoMessage);
+            InvokeErrorMessage(errorMessage, null);
             return null;
         }
 

@@ -438,7 +438,7 @@ internal class ActiLumeWiredModeScript : FeatureScript
         if (_fullFunctionality)
         {
             var graceFading = (byte)(generalData.GraceFading ? 1 : 0);
-            graceSettings = (byte)((byte)(graceFading << 3) | (byte)generalData.GraceTimer);
+            graceSettings = (byte)((graceFading << 3) | generalData.GraceTimer);
         }
 
         UnlockMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, node);
@@ -782,7 +782,7 @@ internal class ActiLumeWiredModeScript : FeatureScript
                 break;
 
             case LOCAL_OCCUPANCY_SWITCH_ON_LEVEL:
-                _groupDataReadBuffer.SwitchOnLevel = (int)message.Data[0];
+                _groupDataReadBuffer.SwitchOnLevel = message.Data[0];
                 AddGroupDataRow(_groupDataReadBuffer);
                 // A fresh buffer keeps values from this channel out of the next channel's row.
                 _groupDataReadBuffer = new ActiLumeWiredModeGroupData();
@@ -835,8 +835,7 @@ internal class ActiLumeWiredModeScript : FeatureScript
         var parameters = new byte[2];
         parameters[0] = Convert.ToByte(modeNumber);
 
-        const bool parameterByte2 = true;
-        WriteCommandEntry(CONTROLS_COMMAND_ENTRY_MB, APPLICATION_MODE_SETTINGS_CMD, parameters, node, parameterByte2);
+        WriteCommandEntry(CONTROLS_COMMAND_ENTRY_MB, APPLICATION_MODE_SETTINGS_CMD, parameters, node, true);
     }
 
     private void WriteApplicationModeChannelSettingsGetCommand(int channel, int modeNumber, NetworkNode node)
@@ -846,8 +845,7 @@ internal class ActiLumeWiredModeScript : FeatureScript
         parameters[0] = Convert.ToByte(channel);
         parameters[1] = Convert.ToByte(modeNumber);
 
-        const bool parameterByte2 = true;
-        WriteCommandEntry(CONTROLS_COMMAND_ENTRY_MB, APPLICATION_MODE_CHANNEL_SETTINGS_CMD, parameters, node, parameterByte2);
+        WriteCommandEntry(CONTROLS_COMMAND_ENTRY_MB, APPLICATION_MODE_CHANNEL_SETTINGS_CMD, parameters, node, true);
     }
 
     private void WriteApplicationModeGroupBasedLinkingSettingsGetCommand(int modeNumber, NetworkNode node)
@@ -855,8 +853,7 @@ internal class ActiLumeWiredModeScript : FeatureScript
         var parameters = new byte[2];
         parameters[0] = Convert.ToByte(modeNumber);
 
-        const bool parameterByte2 = true;
-        WriteCommandEntry(CONTROLS_COMMAND_ENTRY_MB, APPLICATION_MODE_GROUPBASED_LINKING_CMD, parameters, node, parameterByte2);
+        WriteCommandEntry(CONTROLS_COMMAND_ENTRY_MB, APPLICATION_MODE_GROUPBASED_LINKING_CMD, parameters, node, true);
     }
 
     private void WriteApplicationModeModeBasedLinkingSettingsGetCommand(int modeNumber, NetworkNode node)
@@ -864,8 +861,7 @@ internal class ActiLumeWiredModeScript : FeatureScript
         var parameters = new byte[2];
         parameters[0] = Convert.ToByte(modeNumber);
 
-        const bool parameterByte2 = true;
-        WriteCommandEntry(CONTROLS_COMMAND_ENTRY_MB, APPLICATION_MODE_MODEBASED_LINKING_CMD, parameters, node, parameterByte2);
+        WriteCommandEntry(CONTROLS_COMMAND_ENTRY_MB, APPLICATION_MODE_MODEBASED_LINKING_CMD, parameters, node, true);
     }
 
     #endregion

@@ -83,7 +83,7 @@ internal class ActiLumeWiredSceneFeature : FeatureScript
     #region Constructor
 
     internal ActiLumeWiredSceneFeature(ICommunicationManager commManager, Boolean fullFunctionality)
-        : base(commManager, (Utility.Types.CancellationToken)null)
+        : base(commManager, null)
     {
         DataTable tmpTable;
 

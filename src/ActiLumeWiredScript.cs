@@ -70,7 +70,7 @@ internal class ActiLumeWiredScript : FeatureScript
     ///     The <see cref="ICommunicationManager" /> instance that should be handled by this
     ///     <see cref="FeatureGeneric" />.
     /// </param>
-    internal ActiLumeWiredScript(ICommunicationManager commManager) : base(commManager, (CancellationToken)null)
+    internal ActiLumeWiredScript(ICommunicationManager commManager) : base(commManager, null)
     {
         // The column types fix what AddGeneralRow may store. An int column rejects a value that
         // cannot convert to int, and the same holds for bool.
@@ -308,9 +308,6 @@ internal class ActiLumeWiredScript : FeatureScript
     /// </param>
     protected void WriteGeneralBanks(ActiLumeWiredGeneralData actiLumeWiredGeneralData, NetworkNode node)
     {
-        // Assigned only as the one-byte payload {1} of the command entry below.
-        byte[] disableWork;
-
         // Unlock memory bank
         UnlockMemoryBank(FEATURE_MB, node);
 
@@ -332,17 +329,17 @@ internal class ActiLumeWiredScript : FeatureScript
         // Booleans are stored as 1 for true and 0 for false, which is the same encoding
         // HandleGeneralMessage reads back.
         WriteMemoryBank(FEATURE_MB, LOCAL_DAYLIGHT_SENSING,
-            new[] { (byte)(actiLumeWiredGeneralData.LocalDaylightSensing ? (byte)1 : (byte)0) }, node);
+            new[] { (byte)(actiLumeWiredGeneralData.LocalDaylightSensing ? 1 : 0) }, node);
         WriteMemoryBank(FEATURE_MB, LOCAL_PRESENCE_SENSING,
-            new[] { (byte)(actiLumeWiredGeneralData.LocalPresenceSensing ? (byte)1 : (byte)0) }, node);
+            new[] { (byte)(actiLumeWiredGeneralData.LocalPresenceSensing ? 1 : 0) }, node);
         WriteMemoryBank(FEATURE_MB, OUTPUT_CONFIGURATION,
-            new[] { (byte)(actiLumeWiredGeneralData.SendHvacMessages ? (byte)1 : (byte)0) }, node);
+            new[] { (byte)(actiLumeWiredGeneralData.SendHvacMessages ? 1 : 0) }, node);
         WriteMemoryBank(FEATURE_MB, DALI_OCCUPANCY_REPORTING,
-            new[] { (byte)(actiLumeWiredGeneralData.DaliOccupancyReporting ? (byte)1 : (byte)0) }, node);
+            new[] { (byte)(actiLumeWiredGeneralData.DaliOccupancyReporting ? 1 : 0) }, node);
 
         // Write an action command to the controls command table
         WriteCommandEntry(CONTROLS_COMMAND_ENTRY_MB, (byte)ResourceLoader.GetInt(50),
-            disableWork = new byte[] { 1 }, node, true);
+            new byte[] { 1 }, node, true);
 
         // Lock memory bank
         LockMemoryBank(FEATURE_MB, node);
@@ -359,8 +356,6 @@ internal class ActiLumeWiredScript : FeatureScript
     /// </param>
     protected void WriteNightModeBanks(ActiLumeWiredNightModeData nightModeData, NetworkNode node)
     {
-        byte[] disableWork;
-
         // Unlock memory bank
         UnlockMemoryBank(NIGHT_MODE_MB, node);
         WriteMemoryBank(NIGHT_MODE_MB, NIGHT_MODE_HOLD_TIME,
@@ -372,7 +367,7 @@ internal class ActiLumeWiredScript : FeatureScript
         // The command entry follows the byte writes and comes before the lock, so the device
         // receives it after all new night-mode values are in place.
         WriteCommandEntry(CONTROLS_COMMAND_ENTRY_MB, (byte)ResourceLoader.GetInt(32),
-            disableWork = new byte[] { 1 }, node, true);
+            new byte[] { 1 }, node, true);
         // Locking last means the bank stays unlocked for the whole sequence of writes and the
         // command entry.
         LockMemoryBank(NIGHT_MODE_MB, node);
@@ -389,8 +384,7 @@ internal class ActiLumeWiredScript : FeatureScript
     {
         // The reply's address tells which setting the data byte belongs to, so replies may be
         // handled in any order except the row-adding one.
-        var byteRead = message.Addr;
-        switch (byteRead)
+        switch (message.Addr)
         {
             // Replies for any other address are ignored and leave the buffer unchanged.
             default:
@@ -448,8 +442,7 @@ internal class ActiLumeWiredScript : FeatureScript
     /// </param>
     protected void HandleNightModeMessage(CommunicationMessage message)
     {
-        var byteRead = message.Addr;
-        switch (byteRead)
+        switch (message.Addr)
         {
             default:
                 break;

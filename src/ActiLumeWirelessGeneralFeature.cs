@@ -227,12 +227,10 @@ internal class ActiLumeWirelessGeneralFeature : FeatureScript
     protected void WriteBurnIn(bool burnIn, NetworkNode node)
     {
         byte burnInByte = burnIn ? (byte)0x01 : (byte)0x00;
-        // The burn-in time is always sent as the fixed value 2, whatever was set before.
-        byte burnInTimeVal = (byte)HUNDRED_HOURS_BURN_IN_CMD_VALUE;
-
-        // The payload order is the on/off flag first and the time second. For example, enabling
+        // The payload order is the on/off flag first and the time second. The burn-in time is
+        // always sent as the fixed value 2, whatever was set before. For example, enabling
         // burn-in sends 0x01 0x02.
-        byte[] data = new byte[]{burnInByte, burnInTimeVal};
+        byte[] data = new byte[]{burnInByte, HUNDRED_HOURS_BURN_IN_CMD_VALUE};
 
         WriteCommandEntry(CONTROLS_COMMAND_ENTRY_MB, SET_FEATURE_CMD, data, node, true); // Change burnIn setting (and default burnInTime setting to 2 (100 hours) )
     }

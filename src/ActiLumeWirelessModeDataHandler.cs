@@ -53,9 +53,7 @@ internal class ActiLumeWirelessModeDataHandler : FeatureDataHandlerBase, IFileDa
         // If the model is invalid, an error is reported and the returned data has no items at all.
         if (!Model.IsValid)
         {
-            string msg = FeatureActiLume.Strings.DataHandler_Error_FailedToSaveCheckSettings;
-            string exception = null;
-            InvokeErrorMessage(msg, exception);
+            InvokeErrorMessage(FeatureActiLume.Strings.DataHandler_Error_FailedToSaveCheckSettings, null);
             return data;
         }
 
@@ -137,7 +135,7 @@ internal class ActiLumeWirelessModeDataHandler : FeatureDataHandlerBase, IFileDa
         {
             featureConversion.ConvertData(data, currentVersionNumber, conversionErrors);
         }
-        catch (Exception ex)
+        catch (Exception)
         {
             InvokeErrorMessage(
                 string.Format(FeatureGenericStrings.DataHandler_Error_LoadedDataIsNotValid,

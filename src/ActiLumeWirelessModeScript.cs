@@ -268,7 +268,7 @@ class ActiLumeWirelessModeScript : FeatureScript
 
         // The trailing byte is 0x01 when storing settings. The read path sends 0x00 in the same
         // position with the same command.
-        byte[] data = new byte[2] { (byte)modeNumber, (byte)0x01 };
+        byte[] data = new byte[2] { (byte)modeNumber, 0x01 };
         this.WriteCommandEntry(CONTROLS_COMMAND_ENTRY_MB, APPLICATION_MODE_SETTINGS_CMD, data, node, true);
 
         this.LockMemoryBank(CONTROLS_APPLICATION_MODE_SETTINGS_MB, node);
@@ -290,7 +290,7 @@ class ActiLumeWirelessModeScript : FeatureScript
        
         WriteMemoryBank(CONTROLS_APPLICATION_MODE_CHANNEL_SETTINGS_MB, BASIC_CONTROL_CONFIGURATION, new byte[1] { occupancyMode }, node);
 
-        byte[] data = new byte[3] { (byte)channel, (byte)modeNumber, (byte)0x01 };
+        byte[] data = new byte[3] { (byte)channel, (byte)modeNumber, 0x01 };
         this.WriteCommandEntry(CONTROLS_COMMAND_ENTRY_MB, APPLICATION_MODE_CHANNEL_SETTINGS_CMD, data, node, true);
 
         this.LockMemoryBank(CONTROLS_APPLICATION_MODE_CHANNEL_SETTINGS_MB, node);

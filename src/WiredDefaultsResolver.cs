@@ -5,11 +5,9 @@ internal class WiredDefaultsResolver : ActiLumeWiredDefaultsFactory
 {
     internal static IActiLumeWiredGeneralDeviceSpecificDefaults ResolveForDevice(string typeName, string firmwareVersion)
     {
-        string firmware = firmwareVersion;
-
         // Parsing happens before the type check, so the firmware string is parsed for every device
         // type.
-        VersionParser.ParseVersion(firmware, out int firmwareVersionMajor, out int firmwareVersionMinor);
+        VersionParser.ParseVersion(firmwareVersion, out int firmwareVersionMajor, out int firmwareVersionMinor);
         if (IsDaliZentevikDevice(typeName))
         {
             return ResolveForFirmware(firmwareVersionMajor, firmwareVersionMinor);

@@ -22,8 +22,7 @@ internal class WirelessModeGeneralHandler : ActiLumeWirelessModeScript
     {
         // The column is added once per handler instance. Adding a column with the same name a
         // second time to the same table makes DataTable throw.
-        var t = FeatureData[FeatureSet.ActiLumeWirelessMode.GeneralValues];
-        t.Columns.Add(FeatureSet.ActiLumeWirelessMode.RetentionTime, typeof(Int32));
+        FeatureData[FeatureSet.ActiLumeWirelessMode.GeneralValues].Columns.Add(FeatureSet.ActiLumeWirelessMode.RetentionTime, typeof(Int32));
     }
     
     internal override void ReadGeneralMemory(NetworkNode node)
@@ -52,15 +51,13 @@ internal class WirelessModeGeneralHandler : ActiLumeWirelessModeScript
 
     internal override void WriteGeneralMemory(ActiLumeWirelessModeGeneralData generalData, NetworkNode node)
     {
-        UInt16 banknum = (UInt16)ResourceLoader.GetInt(68);
-        byte addr = (byte)ResourceLoader.GetInt(3);
         // The buffer length comes from the same resource entry as the read length, so a write
         // covers the same bytes a read returns.
         var data = new byte[ResourceLoader.GetInt(2)];
         // Only byte 0 is set. Any further bytes in the buffer stay zero and are written to the
         // device as zero.
         data[0] = (byte)generalData.RetentionTime;
-        WriteMemoryBank(banknum, addr, data, node);
+        WriteMemoryBank((UInt16)ResourceLoader.GetInt(68), (byte)ResourceLoader.GetInt(3), data, node);
          
         base.WriteGeneralMemory(generalData, node);
     }

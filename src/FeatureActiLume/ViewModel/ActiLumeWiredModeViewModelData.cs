@@ -189,8 +189,7 @@ namespace FeatureActiLume.ViewModel
         {
             // A new instance is built through the copy constructor instead of copying member by
             // member.
-            var configData = new ActiLumeWiredModeViewModelData(this);
-            return configData;
+            return new ActiLumeWiredModeViewModelData(this);
         }
 
         /// <summary>
