@@ -760,8 +760,8 @@ internal class ActiLumeWiredModeScript : FeatureScript
             case BASIC_CONTROL_CONFIGURATION:
                 var data1 = message.Data[0];
 
-                // Mask 3 takes bits 0 to 1 for the occupancy mode, and mask 28 takes bits 2 to 4 for
-                // the daylight offset. For example, 14 gives occupancy mode 2 and offset 3.
+                // Mask 3 takes bits 0 to 1 for the occupancy mode, and mask 28 takes bits 2 to 4
+                // for the daylight offset. For example, 14 gives occupancy mode 2 and offset 3.
                 var occupancyMode = data1 & 3;
                 var daylightOffset = (data1 & 28) >> 2;
 

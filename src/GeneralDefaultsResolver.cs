@@ -32,8 +32,8 @@ internal class GeneralDefaultsResolver : DeviceStringMatcher
             return GetActiLumeWirelessGeneralOneToTenVZentevikDefaults(firmwareVersionMajor, firmwareVersionMinor, firmwareVersionMicro);
         }
 
-        // Any device string that matches none of the keys falls back to the DaliZentevik variant's
-        // defaults for the 4_1_2 set.
+        // Any device string that matches none of the keys falls back to the DaliZentevik
+        // variant's defaults for the 4_1_2 set.
         return new ActiLumeWirelessGeneralDaliZentevikDefaults_4_1_2();
     }
 

@@ -32,8 +32,8 @@ internal class ModeDefaultsResolver : DeviceStringMatcher
             return GetActiLumeWirelessModeOneToTenVZentevikDefaults(firmwareVersionMajor, firmwareVersionMinor, firmwareVersionMicro);
         }
 
-        // A device string matching none of the keys falls back to the DaliZentevik variant's 4_1_2 mode
-        // table.
+        // A device string matching none of the keys falls back to the DaliZentevik variant's 4_1_2
+        // mode table.
         return new ActiLumeWirelessModeDaliZentevikDefaults_4_1_2();
     }
 

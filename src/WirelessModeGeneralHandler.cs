@@ -27,8 +27,8 @@ internal class WirelessModeGeneralHandler : ActiLumeWirelessModeScript
     
     internal override void ReadGeneralMemory(NetworkNode node)
     {
-        // The retention time bank is read first, then the base general memory. Replies from both reads
-        // arrive through ParseGeneralMessage.
+        // The retention time bank is read first, then the base general memory. Replies from both
+        // reads arrive through ParseGeneralMessage.
         ReadMemoryBank((UInt16)ResourceLoader.GetInt(68), (byte)ResourceLoader.GetInt(3), (byte)ResourceLoader.GetInt(2), ParseGeneralMessage, node);
         
         base.ReadGeneralMemory(node);
@@ -36,8 +36,8 @@ internal class WirelessModeGeneralHandler : ActiLumeWirelessModeScript
     
     internal override void ParseGeneralMessage(CommunicationMessage message)
     {
-        // Only a reply at the retention time address is handled here. Any other address goes to the
-        // base parser, so the base fields are still filled.
+        // Only a reply at the retention time address is handled here. Any other address goes to
+        // the base parser, so the base fields are still filled.
         if (message.Addr == ResourceLoader.GetInt(3))
         {
             // Only the first data byte is used, whatever length the reply carries.
